@@ -1,4 +1,5 @@
 using RALRAREX.Common;
+using RALRAREX.WinAPI;
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;

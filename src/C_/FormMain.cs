@@ -1,6 +1,9 @@
 using System;
+using System.Configuration;
 using System.Drawing;
 using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using RALRAREX.Common;
@@ -32,6 +35,54 @@ namespace RALRAREX.DeDuplicator
                                  , "\r\n@rem Group: {0}\tLength: {1}\r\n"
                                  , "@rem \"{3}\"\r\n"
                                  ,   "@del \"{3}\"\r\n"  };
+
+    // file records loaded into the cache in one go
+    const int CACHE_LOAD_LENGTH = 200;
+    // characters of temporary file names
+    const string PATH_ALPHABET = "0123456789abcdefghijklmnopqrstuvwxyz";
+
+    static readonly string URL_RELEASE_INFO = ConfigurationManager.AppSettings["URL_RELEASE_INFO"];
+    static readonly string URL_PRODUCT_SITE = ConfigurationManager.AppSettings["URL_PRODUCT_SITE"];
+    static readonly string SUPPORT_EMAIL = ConfigurationManager.AppSettings["SUPPORT_EMAIL"];
+
+    static string _latestReleaseVersion;
+    static DateTime _latestReleaseDate;
+    static string _latestReleaseURI;
+    static byte[] _latestReleaseSignature;
+
+    ScanStorage _storage;
+    FileSelector _fileSelector;
+    Task _task;
+    CancellationTokenSource _cancellationSource;
+    int _status;  // bit 1: selection being updated, bit 2: background job running
+
+    long _statQTotal;
+    long _statLTotal;
+    long _statLImages;
+    long _statLAudioVideo;
+    long _statLExecutable;
+    long _statLOther;
+    long _statQNonUniqueGroups;
+    long _statQNonUnique;
+    long _statQUnique;
+    long _statLNonUniqueGroups;
+    long _statLNonUnique;
+    long _statLUnique;
+
+    // chunks of file records by file number
+    readonly MRUCacheSmall<long, ScanStorage.ViewFileRecord[]> _cache = new MRUCacheSmall<long, ScanStorage.ViewFileRecord[]>(4 * CACHE_LOAD_LENGTH);
+    // open preview windows by link UID
+    readonly MRUCacheSmall<long, PreviewForm> _previewForms = new MRUCacheSmall<long, PreviewForm>(8);
+    readonly Random _rnd = new Random();
+
+    public FormMain()
+    {
+      InitializeComponent();
+
+      _colDirectoryRemove.CellTemplate = new DataGridViewTrashBinButtonCell();
+      _colExcludeRemove.CellTemplate = new DataGridViewTrashBinButtonCell();
+      _colVolumeActionRemove.CellTemplate = new DataGridViewTrashBinButtonCell();
+    }
 
     class DataGridViewTrashBinButtonCell : DataGridViewButtonCell
     {

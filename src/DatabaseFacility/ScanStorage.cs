@@ -1,4 +1,5 @@
 using RALRAREX.Common;
+using RALRAREX.WinAPI;
 using System;
 using System.Data;
 using System.Collections.Generic;
@@ -1110,7 +1111,7 @@ namespace RALRAREX.DeDuplicator
           }
           j = j < 0 ? path.Length : j;
 
-          ((IDataParameter)cmd.Parameters[0]).Value = uid < 0L ? DBNull.Value : (object)uid;
+          ((IDataParameter)cmd.Parameters[0]).Value = uid <= 0L ? DBNull.Value : (object)uid;
           ((IDataParameter)cmd.Parameters[1]).Value = path.Substring(i, j - i);
 
           reader = cmd.ExecuteReader();
@@ -1140,7 +1141,7 @@ namespace RALRAREX.DeDuplicator
             }
             j = j < 0 ? path.Length : j;
 
-            ((IDataParameter)cmd.Parameters[0]).Value = uid < 0L ? DBNull.Value : (object)uid;
+            ((IDataParameter)cmd.Parameters[0]).Value = uid <= 0L ? DBNull.Value : (object)uid;
             ((IDataParameter)cmd.Parameters[1]).Value = path.Substring(i, j - i);
 
             uid = ToInt64(cmd.ExecuteScalar());

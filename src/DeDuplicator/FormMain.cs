@@ -10,6 +10,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using RALRAREX.Common;
 
 namespace RALRAREX.DeDuplicator
 {
@@ -210,6 +211,401 @@ namespace RALRAREX.DeDuplicator
             AddNode(node);
 
             return buffer.ToString();
+        }
+
+        private bool InBackgroundProcessin
+        {
+            get { return (_status & 0x02) != 0; }
+        }
+
+        private static bool ParseBool(Dictionary<string, string> dict, string key, bool defaultValue)
+        {
+            string value;
+
+            bool result;
+
+            return dict.TryGetValue(key, out value) && bool.TryParse(value, out result) ? result : defaultValue;
+        }
+
+        private static string ParseString(Dictionary<string, string> dict, string key, string defaultValue)
+        {
+            string value;
+
+            return dict.TryGetValue(key, out value) ? value : defaultValue;
+        }
+
+        private FileSelector PrepareFileSelector()
+        {
+            if (_fileSelector == null)
+            {
+                List<string> scanPaths = new List<string>();
+                List<string> keepPatterns = new List<string>();
+                List<string> excludePatterns = new List<string>();
+
+                for (int i = 0; i < _gridScanPaths.RowCount; ++i)
+                {
+                    if (i != _gridScanPaths.NewRowIndex)
+                    {
+                        scanPaths.Add(Convert.ToString(_gridScanPaths[_colDirectoryPath.Index, i].Value));
+                    }
+                }
+
+                for (int i = 0; i < _gridExcludePatterns.RowCount; ++i)
+                {
+                    if (i != _gridExcludePatterns.NewRowIndex)
+                    {
+                        string p = Convert.ToString(_gridExcludePatterns[_colExcludePattern.Index, i].Value);
+
+                        if (Convert.ToBoolean(_gridExcludePatterns[_colExcludeInverse.Index, i].Value))
+                        {
+                            keepPatterns.Add(p);
+                        }
+                        else
+                        {
+                            excludePatterns.Add(p);
+                        }
+                    }
+                }
+
+                _fileSelector = new FileSelector(scanPaths.ToArray(), keepPatterns.ToArray(), excludePatterns.ToArray());
+            }
+
+            return _fileSelector;
+        }
+
+        private string FindScanBasePath(string path, int length)
+        {
+            int rowIndex;
+
+            return FindScanBasePath(path, length, out rowIndex);
+        }
+
+        private string FindScanBasePath(string path, int length, out int rowIndex)
+        {
+            string result = null;
+
+            rowIndex = -1;
+
+            for (int i = 0; i < _gridScanPaths.RowCount; ++i)
+            {
+                string s = i == _gridScanPaths.NewRowIndex ? null : Convert.ToString(_gridScanPaths[_colDirectoryPath.Index, i].Value);
+
+                if (string.IsNullOrEmpty(s) || (result != null && s.Length <= result.Length))
+                {
+                    continue;
+                }
+
+                // the scan path equals path[0..length] or contains it
+                if ((s.Length == length || (s.Length == length + 1 && s[length] == Path.DirectorySeparatorChar)
+                        || (s.Length < length && (s[s.Length - 1] == Path.DirectorySeparatorChar || path[s.Length] == Path.DirectorySeparatorChar)))
+                    && 0 == String.Compare(s, 0, path, 0, s.Length, true))
+                {
+                    result = s;
+                    rowIndex = i;
+                }
+            }
+
+            return result;
+        }
+
+        private string FindExcludePath(string path, int length)
+        {
+            string directory = path.Substring(0, length);
+
+            string result = null;
+
+            for (int i = 0; i < _gridExcludePatterns.RowCount; ++i)
+            {
+                if (i == _gridExcludePatterns.NewRowIndex || Convert.ToBoolean(_gridExcludePatterns[_colExcludeInverse.Index, i].Value))
+                {
+                    continue;
+                }
+
+                string p = Convert.ToString(_gridExcludePatterns[_colExcludePattern.Index, i].Value);
+
+                if (FileSelector.IsSubDirectoryPattern(p) && (result == null || result.Length < p.Length)
+                    && (PathUtil.PatternMatch(directory, p, p.Length - 3) & (PathUtil.MatchResult.SubMatch | PathUtil.MatchResult.FullMatch)) != 0)
+                {
+                    result = p;
+                }
+            }
+
+            return result;
+        }
+
+        private int IndexOfExcludePattern(string pattern)
+        {
+            for (int i = 0; i < _gridExcludePatterns.RowCount; ++i)
+            {
+                if (i != _gridExcludePatterns.NewRowIndex && string.Equals(Convert.ToString(_gridExcludePatterns[_colExcludePattern.Index, i].Value), pattern, StringComparison.OrdinalIgnoreCase))
+                {
+                    return i;
+                }
+            }
+
+            return -1;
+        }
+
+        private void OnFormLoad(object sender, EventArgs e)
+        {
+            InitListViewRules();
+
+            foreach (DriveInfo drive in DriveInfo.GetDrives())
+            {
+                bool removable = drive.DriveType == DriveType.Removable || drive.DriveType == DriveType.CDRom;
+
+                int image = removable ? 1 : drive.DriveType == DriveType.Network ? 2 : 0;
+
+                TreeNode node = new TreeNode(drive.Name, image, image);
+
+                node.Nodes.Add(new TreeNode()); // listed on first expand
+
+                _tvDirectories.Nodes.Add(node);
+
+                if (removable && drive.IsReady)
+                {
+                    ToolStripMenuItem item = new ToolStripMenuItem("Catalog " + drive.Name);
+
+                    item.Tag = drive.RootDirectory.FullName;
+
+                    item.Click += OnScan;
+
+                    _contextMenuScan.Items.Add(item);
+                }
+            }
+
+            UpdateAllNodesSelection();
+        }
+
+        private void OnFormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (_cancellationSource != null)
+            {
+                _cancellationSource.Cancel();
+            }
+
+            // the job ends through the UI thread
+            while (_task != null && !_task.IsCompleted)
+            {
+                Application.DoEvents();
+
+                Thread.Sleep(10);
+            }
+
+            if (_storage != null)
+            {
+                SaveConfiguration();
+
+                _storage.Dispose();
+
+                _storage = null;
+            }
+        }
+
+        private void FormMain_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyData == Keys.Escape && _buttonStop.Enabled)
+            {
+                e.Handled = true;
+
+                OnButtonStopScan(_buttonStop, EventArgs.Empty);
+            }
+        }
+
+        private void OnSplitButtonClicked(object sender, EventArgs e)
+        {
+            ToolStripMenuItem item = ((RALRAREX.WinForms.SplitButton)sender).FollowDropDownItem;
+
+            if (item != null)
+            {
+                item.PerformClick();
+            }
+        }
+
+        private void OnTreeViewDirectoriesExpand(object sender, TreeViewCancelEventArgs e)
+        {
+            TreeNode node = e.Node;
+
+            if (node.Nodes.Count == 1 && node.Nodes[0].Text.Length == 0)
+            {
+                string path = CompoundFullPath(node);
+
+                node.Nodes.Clear();
+
+                try
+                {
+                    foreach (DirectoryInfo directory in new DirectoryInfo(path).GetDirectories().OrderBy(d => d.Name, StringComparer.OrdinalIgnoreCase))
+                    {
+                        TreeNode sub = new TreeNode(directory.Name, 3, 3);
+
+                        sub.Nodes.Add(new TreeNode());
+
+                        sub.Checked = PrepareFileSelector().IsDirectoryInvolved(Path.Combine(path, sub.Text));
+
+                        node.Nodes.Add(sub);
+                    }
+                }
+                catch (Exception)
+                {
+                    // an unreadable directory shows no sub-directories
+                }
+            }
+
+            if (node.Level > 0)
+            {
+                node.ImageIndex = node.SelectedImageIndex = 4;
+            }
+        }
+
+        private void OnTreeViewDirectoriesCollapse(object sender, TreeViewCancelEventArgs e)
+        {
+            if (e.Node.Level > 0)
+            {
+                e.Node.ImageIndex = e.Node.SelectedImageIndex = 3;
+            }
+        }
+
+        private void OnTreeViewDirectoriesBeforeCheck(object sender, TreeViewCancelEventArgs e)
+        {
+            e.Cancel = (_status & 1) == 0 && InBackgroundProcessin;
+        }
+
+        private void OnTreeViewDirectoriesAfterCheck(object sender, TreeViewEventArgs e)
+        {
+            if ((_status & 1) != 0)
+            {
+                return; // the selection is being updated
+            }
+
+            string path = CompoundFullPath(e.Node);
+
+            string pattern = Path.Combine(path, "**");
+
+            _status |= 1;
+
+            try
+            {
+                if (e.Node.Checked)
+                {
+                    int index = IndexOfExcludePattern(pattern);
+
+                    if (0 <= index && !Convert.ToBoolean(_gridExcludePatterns[_colExcludeInverse.Index, index].Value))
+                    {
+                        _gridExcludePatterns.Rows.RemoveAt(index);
+                    }
+                    else
+                    {
+                        _gridScanPaths.Rows.Add(path);
+                    }
+                }
+                else
+                {
+                    AddExcludePath(pattern);
+                }
+
+                _fileSelector = null;
+
+                e.Node.Checked = PrepareFileSelector().IsDirectoryInvolved(path);
+
+                UpdateSubNodesSelection(e.Node, path);
+            }
+            finally
+            {
+                _status &= ~1;
+            }
+        }
+
+        private void OnGridCellPreventChanges(object sender, DataGridViewCellCancelEventArgs e)
+        {
+            e.Cancel = InBackgroundProcessin;
+        }
+
+        private void OnGridRowPreventChanges(object sender, DataGridViewRowCancelEventArgs e)
+        {
+            e.Cancel = InBackgroundProcessin;
+        }
+
+        private void OnGridRowUserChanged(object sender, EventArgs e)
+        {
+            UpdateAllNodesSelection();
+        }
+
+        private void OnGridScanPathsCellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (0 <= e.RowIndex && e.ColumnIndex == _colDirectoryRemove.Index && !InBackgroundProcessin)
+            {
+                _gridScanPaths.Rows.RemoveAt(e.RowIndex);
+
+                UpdateAllNodesSelection();
+            }
+        }
+
+        private void OnGridExludedPatternsCellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (0 <= e.RowIndex && e.ColumnIndex == _colExcludeRemove.Index && !InBackgroundProcessin)
+            {
+                _gridExcludePatterns.Rows.RemoveAt(e.RowIndex);
+
+                UpdateAllNodesSelection();
+            }
+            else if (0 <= e.RowIndex && e.ColumnIndex == _colExcludeInverse.Index)
+            {
+                _gridExcludePatterns.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            }
+        }
+
+        private void OnGridExludedPatternsValueChanged(object sender, DataGridViewCellEventArgs e)
+        {
+            UpdateAllNodesSelection();
+        }
+
+        private void OnGridExludedPatternsRowValidating(object sender, DataGridViewCellCancelEventArgs e)
+        {
+            DataGridViewRow row = _gridExcludePatterns.Rows[e.RowIndex];
+
+            if (string.IsNullOrWhiteSpace(Convert.ToString(row.Cells[_colExcludePattern.Index].Value)))
+            {
+                row.ErrorText = "An exclude pattern cannot be empty.";
+
+                e.Cancel = true;
+            }
+            else
+            {
+                row.ErrorText = string.Empty;
+            }
+        }
+
+        private void OnGridScanPathsDragEnter(object sender, DragEventArgs e)
+        {
+            e.Effect = !InBackgroundProcessin && e.Data.GetDataPresent(DataFormats.FileDrop) ? DragDropEffects.Copy : DragDropEffects.None;
+        }
+
+        private void OnGridScanPathsDragDrop(object sender, DragEventArgs e)
+        {
+            foreach (string path in (string[])e.Data.GetData(DataFormats.FileDrop))
+            {
+                if (Directory.Exists(path))
+                {
+                    _gridScanPaths.Rows.Add(path);
+                }
+            }
+
+            UpdateAllNodesSelection();
+        }
+
+        private void OnGridExludedPatternsDragEnter(object sender, DragEventArgs e)
+        {
+            OnGridScanPathsDragEnter(sender, e);
+        }
+
+        private void OnGridExludedPatternsDragDrop(object sender, DragEventArgs e)
+        {
+            foreach (string path in (string[])e.Data.GetData(DataFormats.FileDrop))
+            {
+                AddExcludePath(Directory.Exists(path) ? Path.Combine(path, "**") : path);
+            }
+
+            UpdateAllNodesSelection();
         }
 
         private void OnUseStrongHashMethod(object sender, EventArgs e)
@@ -736,6 +1132,29 @@ namespace RALRAREX.DeDuplicator
             }
 
             return true;
+        }
+
+        private void ReportProgress(string status, float progress, Action action)
+        {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new Action<string, float, Action>(ReportProgress), status, progress, action);
+                return;
+            }
+
+            if (!this.IsDisposed)
+            {
+                _lbMessages.Items.Add(float.IsNaN(progress) ? status : string.Format("{0}  {1:P0}", status, Math.Min(1f, progress)));
+
+                _lbMessages.TopIndex = _lbMessages.Items.Count - 1;
+
+                action?.Invoke();
+            }
+        }
+
+        private void Warn(string message)
+        {
+            ReportProgress("Warning: " + message, float.NaN, null);
         }
 
         private void RefreshStatistics(Task task)

@@ -688,4 +688,264 @@ namespace RALRAREX.Common
             return x.CompareTo(y) >= 0;
         }
     }
+
+    /// <summary>
+    /// Tuple structure that have five items, it can access eath item through Item1 ... Item5
+    /// </summary>
+    /// <typeparam name="T1">type of item 1</typeparam>
+    /// <typeparam name="T2">type of item 2</typeparam>
+    /// <typeparam name="T3">type of item 3</typeparam>
+    /// <typeparam name="T4">type of item 4</typeparam>
+    /// <typeparam name="T5">type of item 5</typeparam>
+    [Serializable]
+    public struct STuple<T1, T2, T3, T4, T5> : IEquatable<STuple<T1, T2, T3, T4, T5>>, IComparable<STuple<T1, T2, T3, T4, T5>>, IComparable
+    {
+        /// <summary>
+        /// Item 1
+        /// </summary>
+        public T1       Item1;
+
+        /// <summary>
+        /// Item 2
+        /// </summary>
+        public T2       Item2;
+
+        /// <summary>
+        /// Item 3
+        /// </summary>
+        public T3       Item3;
+
+        /// <summary>
+        /// Item 4
+        /// </summary>
+        public T4       Item4;
+
+        /// <summary>
+        /// Item 5
+        /// </summary>
+        public T5       Item5;
+
+        /// <summary>
+        /// construct from item values
+        /// </summary>
+        /// <param name="item1">item 1</param>
+        /// <param name="item2">item 2</param>
+        /// <param name="item3">item 3</param>
+        /// <param name="item4">item 4</param>
+        /// <param name="item5">item 5</param>
+        public STuple(T1 item1, T2 item2, T3 item3, T4 item4, T5 item5)
+        {
+            Item1       = item1;
+            Item2       = item2;
+            Item3       = item3;
+            Item4       = item4;
+            Item5       = item5;
+        }
+
+        /// <summary>
+        /// evaluate tuple values are same
+        /// </summary>
+        /// <param name="other">tuple to compare with this</param>
+        /// <returns>evaluation result</returns>
+        public bool Equals(STuple<T1, T2, T3, T4, T5> other)
+        {
+            return  EqualityComparer<T1>.Default.Equals(Item1, other.Item1) &&
+                    EqualityComparer<T2>.Default.Equals(Item2, other.Item2) &&
+                    EqualityComparer<T3>.Default.Equals(Item3, other.Item3) &&
+                    EqualityComparer<T4>.Default.Equals(Item4, other.Item4) &&
+                    EqualityComparer<T5>.Default.Equals(Item5, other.Item5);
+        }
+
+        /// <summary>
+        /// compare tuple values to sort alignment order
+        /// </summary>
+        /// <param name="other">tuple to compare with this</param>
+        /// <returns>evaluation result (0: same, -1: this is ahead, 1: other ahead)</returns>
+        public int CompareTo(STuple<T1, T2, T3, T4, T5> other)
+        {
+            int     comparison;
+
+            comparison  = Comparer<T1>.Default.Compare(Item1, other.Item1);
+            if (0 != comparison) return comparison;
+
+            comparison  = Comparer<T2>.Default.Compare(Item2, other.Item2);
+            if (0 != comparison) return comparison;
+
+            comparison  = Comparer<T3>.Default.Compare(Item3, other.Item3);
+            if (0 != comparison) return comparison;
+
+            comparison  = Comparer<T4>.Default.Compare(Item4, other.Item4);
+            if (0 != comparison) return comparison;
+
+            comparison  = Comparer<T5>.Default.Compare(Item5, other.Item5);
+            return comparison;
+        }
+
+        /// <summary>
+        /// calculate hash code
+        /// </summary>
+        /// <returns>conclusive hash code</returns>
+        public override int GetHashCode()
+        {
+            return STuple.HashCodes(STuple.HashCodes(STuple.HashCodes(STuple.HashCodes(EqualityComparer<T1>.Default.GetHashCode(Item1), EqualityComparer<T2>.Default.GetHashCode(Item2)), EqualityComparer<T3>.Default.GetHashCode(Item3)), EqualityComparer<T4>.Default.GetHashCode(Item4)), EqualityComparer<T5>.Default.GetHashCode(Item5));
+        }
+
+        /// <summary>
+        /// evaluate tuple values are same
+        /// </summary>
+        /// <param name="obj">object to compare with this</param>
+        /// <returns>evaluation result</returns>
+        public override bool Equals(Object obj)
+        {
+            if (obj == null || !(obj is STuple<T1, T2, T3, T4, T5>)) return false;
+            return Equals((STuple<T1, T2, T3, T4, T5>)obj);
+        }
+
+        /// <summary>
+        /// compare tuple values to sort alignment order
+        /// </summary>
+        /// <param name="obj">object to compare with this</param>
+        /// <returns>evaluation result (0: same, -1: this is ahead, 1: other ahead)</returns>
+        public int CompareTo(Object obj)
+        {
+            if (obj == null) return 1;
+            return CompareTo((STuple<T1, T2, T3, T4, T5>)obj);
+        }
+    }
+
+    /// <summary>
+    /// Tuple structure that have six items, it can access eath item through Item1 ... Item6
+    /// </summary>
+    /// <typeparam name="T1">type of item 1</typeparam>
+    /// <typeparam name="T2">type of item 2</typeparam>
+    /// <typeparam name="T3">type of item 3</typeparam>
+    /// <typeparam name="T4">type of item 4</typeparam>
+    /// <typeparam name="T5">type of item 5</typeparam>
+    /// <typeparam name="T6">type of item 6</typeparam>
+    [Serializable]
+    public struct STuple<T1, T2, T3, T4, T5, T6> : IEquatable<STuple<T1, T2, T3, T4, T5, T6>>, IComparable<STuple<T1, T2, T3, T4, T5, T6>>, IComparable
+    {
+        /// <summary>
+        /// Item 1
+        /// </summary>
+        public T1       Item1;
+
+        /// <summary>
+        /// Item 2
+        /// </summary>
+        public T2       Item2;
+
+        /// <summary>
+        /// Item 3
+        /// </summary>
+        public T3       Item3;
+
+        /// <summary>
+        /// Item 4
+        /// </summary>
+        public T4       Item4;
+
+        /// <summary>
+        /// Item 5
+        /// </summary>
+        public T5       Item5;
+
+        /// <summary>
+        /// Item 6
+        /// </summary>
+        public T6       Item6;
+
+        /// <summary>
+        /// construct from item values
+        /// </summary>
+        /// <param name="item1">item 1</param>
+        /// <param name="item2">item 2</param>
+        /// <param name="item3">item 3</param>
+        /// <param name="item4">item 4</param>
+        /// <param name="item5">item 5</param>
+        /// <param name="item6">item 6</param>
+        public STuple(T1 item1, T2 item2, T3 item3, T4 item4, T5 item5, T6 item6)
+        {
+            Item1       = item1;
+            Item2       = item2;
+            Item3       = item3;
+            Item4       = item4;
+            Item5       = item5;
+            Item6       = item6;
+        }
+
+        /// <summary>
+        /// evaluate tuple values are same
+        /// </summary>
+        /// <param name="other">tuple to compare with this</param>
+        /// <returns>evaluation result</returns>
+        public bool Equals(STuple<T1, T2, T3, T4, T5, T6> other)
+        {
+            return  EqualityComparer<T1>.Default.Equals(Item1, other.Item1) &&
+                    EqualityComparer<T2>.Default.Equals(Item2, other.Item2) &&
+                    EqualityComparer<T3>.Default.Equals(Item3, other.Item3) &&
+                    EqualityComparer<T4>.Default.Equals(Item4, other.Item4) &&
+                    EqualityComparer<T5>.Default.Equals(Item5, other.Item5) &&
+                    EqualityComparer<T6>.Default.Equals(Item6, other.Item6);
+        }
+
+        /// <summary>
+        /// compare tuple values to sort alignment order
+        /// </summary>
+        /// <param name="other">tuple to compare with this</param>
+        /// <returns>evaluation result (0: same, -1: this is ahead, 1: other ahead)</returns>
+        public int CompareTo(STuple<T1, T2, T3, T4, T5, T6> other)
+        {
+            int     comparison;
+
+            comparison  = Comparer<T1>.Default.Compare(Item1, other.Item1);
+            if (0 != comparison) return comparison;
+
+            comparison  = Comparer<T2>.Default.Compare(Item2, other.Item2);
+            if (0 != comparison) return comparison;
+
+            comparison  = Comparer<T3>.Default.Compare(Item3, other.Item3);
+            if (0 != comparison) return comparison;
+
+            comparison  = Comparer<T4>.Default.Compare(Item4, other.Item4);
+            if (0 != comparison) return comparison;
+
+            comparison  = Comparer<T5>.Default.Compare(Item5, other.Item5);
+            if (0 != comparison) return comparison;
+
+            comparison  = Comparer<T6>.Default.Compare(Item6, other.Item6);
+            return comparison;
+        }
+
+        /// <summary>
+        /// calculate hash code
+        /// </summary>
+        /// <returns>conclusive hash code</returns>
+        public override int GetHashCode()
+        {
+            return STuple.HashCodes(STuple.HashCodes(STuple.HashCodes(STuple.HashCodes(STuple.HashCodes(EqualityComparer<T1>.Default.GetHashCode(Item1), EqualityComparer<T2>.Default.GetHashCode(Item2)), EqualityComparer<T3>.Default.GetHashCode(Item3)), EqualityComparer<T4>.Default.GetHashCode(Item4)), EqualityComparer<T5>.Default.GetHashCode(Item5)), EqualityComparer<T6>.Default.GetHashCode(Item6));
+        }
+
+        /// <summary>
+        /// evaluate tuple values are same
+        /// </summary>
+        /// <param name="obj">object to compare with this</param>
+        /// <returns>evaluation result</returns>
+        public override bool Equals(Object obj)
+        {
+            if (obj == null || !(obj is STuple<T1, T2, T3, T4, T5, T6>)) return false;
+            return Equals((STuple<T1, T2, T3, T4, T5, T6>)obj);
+        }
+
+        /// <summary>
+        /// compare tuple values to sort alignment order
+        /// </summary>
+        /// <param name="obj">object to compare with this</param>
+        /// <returns>evaluation result (0: same, -1: this is ahead, 1: other ahead)</returns>
+        public int CompareTo(Object obj)
+        {
+            if (obj == null) return 1;
+            return CompareTo((STuple<T1, T2, T3, T4, T5, T6>)obj);
+        }
+    }
 }
