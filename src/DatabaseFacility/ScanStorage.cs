@@ -1222,7 +1222,7 @@ namespace RALRAREX.DeDuplicator
         ((IDataParameter)cmd.Parameters[0]).Value = rootPath;
         ((IDataParameter)cmd.Parameters[1]).Value = sn;
         ((IDataParameter)cmd.Parameters[2]).Value = label;
-        ((IDataParameter)cmd.Parameters[3]).Value = ctime != DateTime.MinValue ? (object)ctime : DBNull.Value;
+        ((IDataParameter)cmd.Parameters[3]).Value = ctime;
         ((IDataParameter)cmd.Parameters[4]).Value = _scanTimestamp;
         ((IDataParameter)cmd.Parameters[5]).Value = driveType;
         ((IDataParameter)cmd.Parameters[6]).Value = readOnly ? 1 : 0;

@@ -131,9 +131,9 @@ namespace RALRAREX.Common
         /// <returns>directory level from root [-1: invalid]</returns>
         public static int DirectoryLevel(string path)
         {
-            // at least "C:\" starts must [\\...UNC...\ starts also 3]
+            // at least "C:\" starts must [\\...UNC...\ starts also 3, "/" root of Unix]
             if (path.Length < 2 || (path[1] != Path.VolumeSeparatorChar || path[2] != Path.DirectorySeparatorChar) &&
-                (path[0] != Path.DirectorySeparatorChar || path[1] != Path.DirectorySeparatorChar)) return -1;
+                (path[0] != Path.DirectorySeparatorChar || path[1] != Path.DirectorySeparatorChar) && path[0] != '/') return -1;
 
             // -1 when path has no directory separator
             var offset      = path.LastIndexOf(Path.DirectorySeparatorChar);
@@ -141,7 +141,7 @@ namespace RALRAREX.Common
 
             // check directory level
             int level       = 0;
-            while (--offset > 0 && 0 <= (offset = path.LastIndexOf(Path.DirectorySeparatorChar, offset, offset))) level++;
+            while (--offset > 0 && 0 <= (offset = path.LastIndexOf(Path.DirectorySeparatorChar, offset, offset + 1))) level++;
 
             return level;
         }

@@ -1,0 +1,113 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace RALRAREX.DeDuplicator.Tests
+{
+    public class ScanTests : IDisposable
+    {
+        readonly Folder _folder = new Folder();
+        readonly string _database;
+
+        public ScanTests()
+        {
+            _database = Path.Combine(_folder.Root, "catalog.bdd.db");
+            var fifty = Folder.Random(51200, 1);
+            var threeHundred = Folder.Random(307200, 2);
+            _folder.File("data/fifty.bin", fifty);
+            _folder.File("data/fifty_copy.bin", fifty);
+            _folder.File("data/sub/fifty_deep.bin", fifty);
+            _folder.File("data/three.dat", threeHundred);
+            _folder.File("data/three_copy.dat", threeHundred);
+            _folder.File("data/unique1.bin", Folder.Random(70000, 3));
+            _folder.File("data/unique2.bin", Folder.Random(51200, 4));   // same length, other content
+            _folder.File("data/small.bin", new byte[1024]);
+            _folder.File("data/.hidden.bin", fifty);
+            Link(Path.Combine(_folder.Root, "data/fifty.bin"), Path.Combine(_folder.Root, "data/fifty_link.bin"));
+        }
+
+        static void Link(string existing, string link)
+        {
+            using (var ln = Process.Start(new ProcessStartInfo("ln", $"\"{existing}\" \"{link}\"") { UseShellExecute = false }))
+                ln.WaitForExit();
+        }
+
+        string Data => Path.Combine(_folder.Root, "data");
+
+        FormDriver ScanWithForm()
+        {
+            var driver = new FormDriver();
+            driver.Get<TextBox>("_textBoxProjectFile").Text = _database;
+            driver.Get<DataGridView>("_gridScanPaths").Rows.Add(Data);
+            driver.Answer("Save", () => driver.Click("OnScan"));     // a new database is asked for
+            driver.WaitForJob();
+            return driver;
+        }
+
+        [Fact]
+        public void ScanCatalogsHashesAndListsTheDuplicateGroups()
+        {
+            using (var driver = ScanWithForm())
+            {
+                var storage = driver.Get<ScanStorage>("_storage");
+                Assert.Equal("Operation completed", driver.Get<ListBox>("_lbMessages").Items[0]);
+                Assert.Equal(ScanStorage.ProcessStage.GroupsBuilt, storage.Stage);
+                Assert.Equal(8L, storage.StatisticQuantityTotal);    // no small or hidden file
+
+                var groups = storage.ListDuplicatedFileRecords(0).GroupBy(r => r.GroupNo).ToList();
+                Assert.Equal(2, groups.Count);
+                var fifty = groups.Single(g => g.First().Length == 51200).ToList();
+                Assert.Equal(new[] { "fifty.bin", "fifty_copy.bin", "fifty_deep.bin", "fifty_link.bin" }, fifty.Select(r => Path.GetFileName(r.Path)).OrderBy(n => n));
+                // the hard linked pair is one file of the catalog
+                Assert.Equal(fifty.Single(r => r.Path.EndsWith("fifty.bin")).RawFileID, fifty.Single(r => r.Path.EndsWith("fifty_link.bin")).RawFileID);
+                Assert.Equal(3, fifty.Select(r => r.RawFileID).Distinct().Count());
+                Assert.Equal(2, groups.Single(g => g.First().Length == 307200).Count());
+
+                Assert.Equal(6, driver.Get<DataGridView>("_gridFiles").RowCount);
+                Assert.Equal(1, driver.Get<DataGridView>("_gridVolumes").RowCount);
+            }
+        }
+
+        [Fact]
+        public void ChangedFileLeavesItsGroupOnTheNextScan()
+        {
+            using (var driver = ScanWithForm())
+            {
+                var changed = Folder.Random(307200, 5);
+                File.WriteAllBytes(Path.Combine(Data, "three_copy.dat"), changed);
+                driver.Click("OnScan");
+                driver.WaitForJob();
+
+                var storage = driver.Get<ScanStorage>("_storage");
+                Assert.Empty(storage.ListDuplicatedFileRecords(0).Where(r => r.Length == 307200));
+                Assert.Equal(4, storage.ListDuplicatedFileRecords(0).Count());
+            }
+        }
+
+        [Fact]
+        public void StopLeavesTheCatalogConsistent()
+        {
+            using (var driver = ScanWithForm())
+            {
+                var storage = driver.Get<ScanStorage>("_storage");
+                var before = storage.ListAllFileRecords().Count();
+
+                driver.Click("OnScan");
+                driver.Call("FormMain_KeyDown", null, new KeyEventArgs(Keys.Escape));   // Esc as the Stop button
+                driver.WaitForJob();
+
+                Assert.Equal("Operation aborted!", driver.Get<ListBox>("_lbMessages").Items[0]);
+                Assert.True(driver.Get<Button>("_buttonScan").Enabled);
+                Assert.Equal(ScanStorage.ProcessStage.ScanCompleted, storage.Stage);
+                Assert.Equal(before, storage.ListAllFileRecords().Count());
+
+            }
+        }
+
+        public void Dispose() => _folder.Dispose();
+    }
+}
