@@ -218,7 +218,7 @@ namespace RALRAREX.DeDuplicator
                                                         + " from bdd_linkinfo s0 join bdd_fileinfo s1 on (s1.uid = s0.file_uid and s1.length = s0.length and s1.mtime = s0.mtime) where s0.fileno >= @p0 order by s0.fileno"
                                                         ; //  Prepared:  [ i ]
     private const string SQL_FILEINFO_SELECT_UNIQUE = "select * from (select s0.uid, s0.storage_uid, s0.path_uid, s0.name, s0.mtime, s0.length, s1.uid, s1.hashfull, s1.resx, s1.resy, s1.resz, s0.grpno, s0.fileno, s0.action,"
-                                                    + " sum(1) over w0 as cnt_same_hash from bdd_linkinfo s0 join bdd_fileinfo s1 on (s1.uid = s0.file_uid and s1.length = s0.length and s1.mtime = s0.mtime)"
+                                                    + " sum(1) over w0 as cnt_same_hash from bdd_linkinfo s0 left join bdd_fileinfo s1 on (s1.uid = s0.file_uid and s1.length = s0.length and s1.mtime = s0.mtime)"
                                                     + " window w0 as (partition by s1.length, s1.hashfull)) where hashfull is null or cnt_same_hash = 1"
                                                     ;
 

@@ -80,7 +80,7 @@ namespace RALRAREX.DeDuplicator
                         {
                             string pb = FindScanBasePath(p, p.Length - 3);
 
-                            if (pb == null || IsSubPath(path, path.Length, pb) == false)
+                            if (pb == null || IsSubPath(path, leafstart, pb) == false)
                             {
                                 _gridExcludePatterns.Rows.RemoveAt(scanIndex);
                             }

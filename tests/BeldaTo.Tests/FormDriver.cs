@@ -92,6 +92,16 @@ namespace RALRAREX.DeDuplicator.Tests
 
         public void WaitForJob() => Pump(() => (Get<int>("_status") & 2) == 0, 120);
 
+        /// <summary>scans a directory into a new database as "Scan and compare" does</summary>
+        public ScanStorage Scan(string database, string directory)
+        {
+            Get<TextBox>("_textBoxProjectFile").Text = database;
+            Get<DataGridView>("_gridScanPaths").Rows.Add(directory);
+            Answer("Save", () => Click("OnScan"));
+            WaitForJob();
+            return Get<ScanStorage>("_storage");
+        }
+
         public void Dispose()
         {
             Form.Close();

@@ -41,10 +41,7 @@ namespace RALRAREX.DeDuplicator.Tests
         FormDriver ScanWithForm()
         {
             var driver = new FormDriver();
-            driver.Get<TextBox>("_textBoxProjectFile").Text = _database;
-            driver.Get<DataGridView>("_gridScanPaths").Rows.Add(Data);
-            driver.Answer("Save", () => driver.Click("OnScan"));     // a new database is asked for
-            driver.WaitForJob();
+            driver.Scan(_database, Data);
             return driver;
         }
 
@@ -83,7 +80,7 @@ namespace RALRAREX.DeDuplicator.Tests
                 driver.WaitForJob();
 
                 var storage = driver.Get<ScanStorage>("_storage");
-                Assert.Empty(storage.ListDuplicatedFileRecords(0).Where(r => r.Length == 307200));
+                Assert.DoesNotContain(storage.ListDuplicatedFileRecords(0), r => r.Length == 307200);
                 Assert.Equal(4, storage.ListDuplicatedFileRecords(0).Count());
             }
         }
