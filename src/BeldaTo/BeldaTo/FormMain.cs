@@ -301,10 +301,10 @@ namespace RALRAREX.DeDuplicator
                         comparers.Add((x, y) => Utils.CompareLongerFileName(x.Path, y.Path));
                         break;
                     case FileActionRule.RetainOlderCreationDate:
-                        comparers.Add((x, y) => y.MTime.CompareTo(x.MTime));
+                        comparers.Add((x, y) => x.MTime.CompareTo(y.MTime));
                         break;
                     case FileActionRule.RetainYoungerCreationDate:
-                        comparers.Add((x, y) => x.MTime.CompareTo(y.MTime));
+                        comparers.Add((x, y) => y.MTime.CompareTo(x.MTime));
                         break;
                     case FileActionRule.RetainSmallerFileLength:
                         comparers.Add((x, y) => x.Length.CompareTo(y.Length));
