@@ -1,5 +1,8 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -102,6 +105,37 @@ namespace RALRAREX.DeDuplicator.Tests
                 Assert.Equal(ScanStorage.ProcessStage.ScanCompleted, storage.Stage);
                 Assert.Equal(before, storage.ListAllFileRecords().Count());
 
+            }
+        }
+
+        [Fact]
+        public void SimilarImagesOfOtherSizesMakeOneGroup()
+        {
+            // one picture, a disk, saved in two sizes
+            Directory.CreateDirectory(Path.Combine(_folder.Root, "img"));
+            foreach (var size in new[] { 320, 160 })
+            {
+                using (var picture = new Bitmap(size, size))
+                {
+                    using (var g = Graphics.FromImage(picture))
+                    {
+                        g.SmoothingMode = SmoothingMode.AntiAlias;
+                        g.Clear(Color.White);
+                        g.FillEllipse(Brushes.Black, size / 4, size / 4, size / 2, size / 2);
+                    }
+                    picture.Save(Path.Combine(_folder.Root, "img", size + ".png"), ImageFormat.Png);
+                }
+            }
+
+            using (var driver = new FormDriver())
+            {
+                driver.Get<CheckBox>("_cbFuzzyImageSearch").Checked = true;
+                driver.Get<CheckBox>("_cbExcludeSmallFiles").Checked = false;
+                var storage = driver.Scan(_database, Path.Combine(_folder.Root, "img"));
+                var group = storage.ListDuplicatedFileRecords(0).ToList();
+                Assert.Equal(new[] { "160.png", "320.png" }, group.Select(r => Path.GetFileName(r.Path)).OrderBy(n => n));
+                Assert.Single(group.Select(r => r.GroupNo).Distinct());
+                Assert.Contains(group, r => r.ResX == 320 && r.ResY == 320);
             }
         }
 

@@ -165,6 +165,45 @@ namespace RALRAREX.DeDuplicator.Tests
             }
         }
 
+        [Fact]
+        public void DroppedFoldersBecomeScanPathsOrExcludes()
+        {
+            using (var driver = new FormDriver())
+            {
+                var a = Path.Combine(_folder.Root, "a");
+                var file = Path.Combine(_folder.Root, "b/c/two.bin");
+                Func<string[], DragEventArgs> drop = paths => new DragEventArgs(new DataObject(DataFormats.FileDrop, paths), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.None);
+
+                var enter = drop(new[] { a });
+                driver.Call("OnGridExludedPatternsDragEnter", null, enter);
+                Assert.Equal(DragDropEffects.Copy, enter.Effect);
+                driver.Call("OnGridScanPathsDragDrop", null, drop(new[] { _folder.Root, file }));
+                Assert.Equal(new[] { _folder.Root }, Column(driver.Get<DataGridView>("_gridScanPaths"), 0));
+                driver.Call("OnGridExludedPatternsDragDrop", null, drop(new[] { a, file }));
+                Assert.Equal(new[] { a + "/**", file }, Column(driver.Get<DataGridView>("_gridExcludePatterns"), 1));
+            }
+        }
+
+        [Fact]
+        public void StrongHashChosenForANewDatabaseIsKept()
+        {
+            var database = Path.Combine(_folder.Root, "strong.bdd.db");
+            using (var driver = new FormDriver())
+            {
+                var strong = driver.Get<CheckBox>("_cbStrongHash");
+                var method = driver.Get<ComboBox>("_cbHashMethod");
+                strong.Checked = true;
+                driver.Click("OnUseStrongHashMethod");
+                Assert.True(method.Enabled);
+                Assert.Equal("SHA256", method.SelectedItem);
+                method.SelectedItem = "SHA512";
+                Assert.Equal("SHA512", driver.Scan(database, Path.Combine(_folder.Root, "a")).HashFunction);
+                Assert.False(strong.Enabled);
+            }
+            using (var storage = new ScanStorage(database))
+                Assert.Equal("SHA512", storage.HashFunction);
+        }
+
         public void Dispose() => _folder.Dispose();
     }
 }
