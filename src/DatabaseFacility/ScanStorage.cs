@@ -1352,6 +1352,8 @@ namespace RALRAREX.DeDuplicator
           {
           }
           while (0 < cmd.ExecuteNonQuery());
+          _recentPathUID = 0L;  //  the recent path may be gone
+          _recentPath = null;
 
           _statQuantityTotal  = 0L;
           _statQuantityUnique = 0L;

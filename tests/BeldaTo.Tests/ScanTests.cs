@@ -109,6 +109,26 @@ namespace RALRAREX.DeDuplicator.Tests
         }
 
         [Fact]
+        public void RemovedVolumeLeavesTheCatalogAndComesBackWithTheNextScan()
+        {
+            using (var driver = new FormDriver())
+            {
+                var storage = driver.Scan(_database, Path.Combine(Data, "sub"));
+                var volumes = driver.Get<DataGridView>("_gridVolumes");
+                driver.Call("OnGridVolumesCellContentClick", volumes, new DataGridViewCellEventArgs(driver.Get<DataGridViewColumn>("_colVolumeActionRemove").Index, 0));
+
+                Assert.Equal(0, volumes.RowCount);
+                Assert.Empty(storage.ListAllFileRecords());
+                Assert.Equal(0L, storage.StatisticQuantityTotal);
+
+                driver.Click("OnScan");
+                driver.WaitForJob();
+                Assert.Equal(1L, storage.StatisticQuantityTotal);
+                Assert.Equal(Path.Combine(Data, "sub/fifty_deep.bin"), storage.ListAllFileRecords().Single().Path);
+            }
+        }
+
+        [Fact]
         public void SimilarImagesOfOtherSizesMakeOneGroup()
         {
             // one picture, a disk, saved in two sizes
