@@ -9,17 +9,8 @@ namespace RALRAREX.WinAPI
     /// <summary>
     /// Shell file operations, the recycle bin is the user's trash
     /// </summary>
-    public static class ShellFileOperation
+    public static partial class ShellFileOperation
     {
-        [Flags]
-        public enum OperationFlags : ushort
-        {
-            FOF_SILENT = 0x0004,
-            FOF_NOCONFIRMATION = 0x0010,
-            FOF_ALLOWUNDO = 0x0040,
-            FOF_WANTNUKEWARNING = 0x4000,
-        }
-
         /// <summary>
         /// delete a file, into the trash with FOF_ALLOWUNDO
         /// </summary>

@@ -11,23 +11,8 @@ namespace RALRAREX.WinAPI
     /// <summary>
     /// Kernel32 functions of the file system, served by Mono
     /// </summary>
-    public static class WindowsAPI
+    public static partial class WindowsAPI
     {
-        [StructLayout(LayoutKind.Sequential)]
-        public struct BY_HANDLE_FILE_INFORMATION
-        {
-            public uint FileAttributes;
-            public System.Runtime.InteropServices.ComTypes.FILETIME CreationTime;
-            public System.Runtime.InteropServices.ComTypes.FILETIME LastAccessTime;
-            public System.Runtime.InteropServices.ComTypes.FILETIME LastWriteTime;
-            public uint VolumeSerialNumber;
-            public uint FileSizeHigh;
-            public uint FileSizeLow;
-            public uint NumberOfLinks;
-            public uint FileIndexHigh;
-            public uint FileIndexLow;
-        }
-
         private const int FILE_READ_ONLY_VOLUME = 0x00080000;
         private const int FILE_SUPPORTS_HARD_LINKS = 0x00400000;
         private const ulong ST_RDONLY = 1;

@@ -6,17 +6,8 @@ namespace RALRAREX.WinAPI
     /// <summary>
     /// Shell32 file operations
     /// </summary>
-    public static class ShellFileOperation
+    public static partial class ShellFileOperation
     {
-        [Flags]
-        public enum OperationFlags : ushort
-        {
-            FOF_SILENT = 0x0004,
-            FOF_NOCONFIRMATION = 0x0010,
-            FOF_ALLOWUNDO = 0x0040,
-            FOF_WANTNUKEWARNING = 0x4000,
-        }
-
         private const uint FO_DELETE = 0x0003;
 
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
