@@ -76,6 +76,8 @@ namespace RALRAREX.DeDuplicator.Tests
                 driver.Get<TextBox>("_textBoxProjectFile").Text = _database;
                 driver.Answer("Open", () => driver.Click("OnButtonLoad"));
                 var storage = driver.Get<ScanStorage>("_storage");
+                Assert.Equal("6", driver.Get<TextBox>("_tbStatQTotal").Text);     // statistics and volumes come back too
+                Assert.Equal(1, driver.Get<DataGridView>("_gridVolumes").RowCount);
                 Assert.Equal(-2L, Action(storage, "k2.bin"));
                 Assert.Equal(0L, Action(storage, "k3.bin"));
                 Assert.Equal(Uid(storage, "s1.bin"), Action(storage, "s1.bin"));
