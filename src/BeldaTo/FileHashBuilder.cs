@@ -375,6 +375,7 @@ namespace RALRAREX.DeDuplicator
 
                             // Calculate hash for block 1
                             segmentLength = file2.Length <= 262144L ? file2.Length : BLOCK_HASH1_LENGTH;
+                            stream.Position = 0L;   // the frame starts from the current position
                             using (FramedStream inputStream = new FramedStream(stream, false, BLOCK_HASH0_LENGTH, segmentLength))
                             {
                                 startHash = ComputeHash(digest, startHash, inputStream);
@@ -390,6 +391,7 @@ namespace RALRAREX.DeDuplicator
                             }
 
                             // Calculate full hash 
+                            stream.Position = 0L;
                             using (FramedStream inputStream = new FramedStream(stream, false, BLOCK_HASH1_LENGTH, file2.Length))
                             {
                                 startHash = ComputeHash(digest, startHash, inputStream);

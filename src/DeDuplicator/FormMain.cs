@@ -410,6 +410,22 @@ namespace RALRAREX.DeDuplicator
 
                 OnButtonStopScan(_buttonStop, EventArgs.Empty);
             }
+            else if (_tabControl.SelectedTab == _tabPageDuplicates && _buttonView.Enabled && _buttonMark.Enabled)
+            {
+                // the keys that the menu items of the Open and Hold buttons show
+                e.Handled = true;
+
+                switch (e.KeyData)
+                {
+                    case Keys.F2: OnShowPreview(sender, EventArgs.Empty); break;
+                    case Keys.F3: OnShowFile(sender, EventArgs.Empty); break;
+                    case Keys.F4: OnShowFileDirectory(sender, EventArgs.Empty); break;
+                    case Keys.F5: OnMarkHold(sender, EventArgs.Empty); break;
+                    case Keys.F6: OnMarkDelete(sender, EventArgs.Empty); break;
+                    case Keys.F8: OnMarkHardLink(sender, EventArgs.Empty); break;
+                    default: e.Handled = false; break;
+                }
+            }
         }
 
         private void OnSplitButtonClicked(object sender, EventArgs e)

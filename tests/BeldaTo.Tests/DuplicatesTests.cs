@@ -94,6 +94,24 @@ namespace RALRAREX.DeDuplicator.Tests
         }
 
         [Fact]
+        public void FunctionKeysOfTheMenusMarkOnTheDuplicatesTabOnly()
+        {
+            using (var driver = ScanAndMark())
+            {
+                var storage = driver.Get<ScanStorage>("_storage");
+                Select(driver, "k3.bin");
+                driver.Call("FormMain_KeyDown", null, new KeyEventArgs(Keys.F6));
+                Assert.Equal(-2L, Action(storage, "k3.bin"));
+                driver.Call("FormMain_KeyDown", null, new KeyEventArgs(Keys.F5));
+                Assert.Equal(0L, Action(storage, "k3.bin"));
+
+                driver.Get<TabControl>("_tabControl").SelectedTab = driver.Get<TabPage>("_tabPageProgress");
+                driver.Call("FormMain_KeyDown", null, new KeyEventArgs(Keys.F6));
+                Assert.Equal(0L, Action(storage, "k3.bin"));
+            }
+        }
+
+        [Fact]
         public void RemoveCarriesOutMarksButTouchesNoChangedFile()
         {
             using (var driver = ScanAndMark())

@@ -128,6 +128,48 @@ namespace RALRAREX.DeDuplicator.Tests
             }
         }
 
+        // hash0, hash1 and the full hash of the catalog's files
+        string[] Hashes(string database)
+        {
+            using (var connection = new System.Data.SQLite.SQLiteConnection($"DataSource=\"{Path.Combine(_folder.Root, database)}\""))
+            {
+                connection.Open();
+                using (var cmd = connection.CreateCommand())
+                {
+                    cmd.CommandText = "select distinct hash0 || ' ' || hash1 || ' ' || hashfull from bdd_fileinfo";
+                    var hashes = new System.Collections.Generic.List<string>();
+                    using (var reader = cmd.ExecuteReader())
+                        while (reader.Read())
+                            hashes.Add(reader.GetString(0));
+                    return hashes.ToArray();
+                }
+            }
+        }
+
+        [Fact]
+        public void CatalogedFileGetsTheHashesOfItsCopyHashedOnDisk()
+        {
+            var big = Folder.Random(400000, 6);
+            var removable = Path.GetDirectoryName(_folder.File("usb/big.bin", big));
+            _folder.File("disk/big.bin", big);
+            _folder.File("disk/big_copy.bin", big);
+
+            using (var driver = new FormDriver())
+            {
+                driver.Get<TextBox>("_textBoxProjectFile").Text = Path.Combine(_folder.Root, "usb.bdd.db");
+                driver.Get<DataGridView>("_gridScanPaths").Rows.Add(removable);
+                // as the "Catalog <drive>" item of the Scan button's menu
+                driver.Answer("Save", () => driver.Call("OnScan", new ToolStripMenuItem { Tag = removable }, EventArgs.Empty));
+                driver.WaitForJob();
+            }
+            using (var driver = new FormDriver())
+                driver.Scan(Path.Combine(_folder.Root, "disk.bdd.db"), Path.Combine(_folder.Root, "disk"));
+
+            var hashes = Hashes("disk.bdd.db");
+            Assert.Single(hashes);
+            Assert.Equal(hashes, Hashes("usb.bdd.db"));
+        }
+
         [Fact]
         public void SimilarImagesOfOtherSizesMakeOneGroup()
         {
