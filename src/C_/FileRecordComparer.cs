@@ -55,8 +55,9 @@ namespace RALRAREX.DeDuplicator
       if (_mismatchPatterns != null && _mismatchPatterns.Length > 0)
       {
         foreach (var pattern in _mismatchPatterns)
-          if (!PathUtil.IsFullMatch(path, pattern))
-            return true;
+          if (PathUtil.IsFullMatch(path, pattern))
+            return false;
+        return true;
       }
 
       return false;

@@ -1423,6 +1423,8 @@ namespace RALRAREX.DeDuplicator
       string dirname = fileInfo.DirectoryName;
       string rootpath = Path.GetPathRoot(dirname);
       DataStorage stor = RegisterStorage(rootpath);
+      if (stor == null)
+        return null; //  Volume information unavailable
       long uid = RegisterFilePath(dirname.Substring(rootpath.Length));
       IDbCommand cmd = PrepareCommand(SQL_LINKINFO_UPSERT, PrepareSqlI2T3D2I1);
 
@@ -1655,7 +1657,7 @@ namespace RALRAREX.DeDuplicator
             DataStorage stor = ResolveStorage(reader.GetInt64(1));
             string s1 = reader.GetString(3);
             var content = Utils.GetFileContenTypeByExtesion(Utils.GetExtension(s1));
-            s1 = stor.RootPath + ResolveFilePath(reader.GetInt64(2)) + Path.DirectorySeparatorChar + s1;
+            s1 = Path.Combine(stor.RootPath + ResolveFilePath(GetInt64(reader, 2)), s1);
 
             yield return new ScanFileRecord
             (
@@ -1736,7 +1738,7 @@ namespace RALRAREX.DeDuplicator
             var stor = ResolveStorage(reader.GetInt64(1));
             var name = reader.GetString(3);
             var content = Utils.GetFileContenTypeByExtesion(Utils.GetExtension(name));
-            name = stor.RootPath + ResolveFilePath(reader.GetInt64(2)) + Path.DirectorySeparatorChar + name;
+            name = Path.Combine(stor.RootPath + ResolveFilePath(GetInt64(reader, 2)), name);
 
             yield return new ScanFileRecord
             (
@@ -1916,7 +1918,7 @@ namespace RALRAREX.DeDuplicator
             var stor = ResolveStorage(reader.GetInt64(1));
             var name = reader.GetString(3);
             var content = Utils.GetFileContenTypeByExtesion(Utils.GetExtension(name));
-            name = stor.RootPath + ResolveFilePath(reader.GetInt64(2)) + Path.DirectorySeparatorChar + name;
+            name = Path.Combine(stor.RootPath + ResolveFilePath(GetInt64(reader, 2)), name);
 
             yield return new ScanFileRecord
             (
@@ -1958,7 +1960,7 @@ namespace RALRAREX.DeDuplicator
             var stor = ResolveStorage(reader.GetInt64(1));
             var name = reader.GetString(3);
             var content = Utils.GetFileContenTypeByExtesion(Utils.GetExtension(name));
-            name = stor.RootPath + ResolveFilePath(reader.GetInt64(2)) + Path.DirectorySeparatorChar + name;
+            name = Path.Combine(stor.RootPath + ResolveFilePath(GetInt64(reader, 2)), name);
 
             yield return new ScanFileRecord
             (
@@ -2000,7 +2002,7 @@ namespace RALRAREX.DeDuplicator
             var stor = ResolveStorage(reader.GetInt64(1));
             var name = reader.GetString(3);
             var content = Utils.GetFileContenTypeByExtesion(Utils.GetExtension(name));
-            name = stor.RootPath + ResolveFilePath(reader.GetInt64(2)) + Path.DirectorySeparatorChar + name;
+            name = Path.Combine(stor.RootPath + ResolveFilePath(GetInt64(reader, 2)), name);
 
             yield return new ScanFileRecord
             (
@@ -2048,7 +2050,7 @@ namespace RALRAREX.DeDuplicator
             var stor = ResolveStorage(reader.GetInt64(1));
             var name = reader.GetString(3);
             var content = Utils.GetFileContenTypeByExtesion(Utils.GetExtension(name));
-            name = stor.RootPath + ResolveFilePath(reader.GetInt64(2)) + Path.DirectorySeparatorChar + name;
+            name = Path.Combine(stor.RootPath + ResolveFilePath(GetInt64(reader, 2)), name);
 
             yield return new ScanFileRecord
             (
@@ -2217,7 +2219,7 @@ namespace RALRAREX.DeDuplicator
           string extension = Utils.GetExtension(reader.GetString(3));
           string s1;
           var content = Utils.GetFileContenTypeByExtesion(extension);
-          s1 = stor.RootPath + ResolveFilePath(reader.GetInt64(2)) + Path.DirectorySeparatorChar + reader.GetString(3);
+          s1 = Path.Combine(stor.RootPath + ResolveFilePath(GetInt64(reader, 2)), reader.GetString(3));
           yield return new ViewFileRecord
           (
             stor,
@@ -2254,7 +2256,7 @@ namespace RALRAREX.DeDuplicator
             string extension = Utils.GetExtension(reader.GetString(3));
             string s1;
             var content = Utils.GetFileContenTypeByExtesion(extension);
-            s1 = stor.RootPath + ResolveFilePath(reader.GetInt64(2)) + Path.DirectorySeparatorChar + reader.GetString(3);
+            s1 = Path.Combine(stor.RootPath + ResolveFilePath(GetInt64(reader, 2)), reader.GetString(3));
             yield return new ViewFileRecord
             (
               stor,
@@ -2292,7 +2294,7 @@ namespace RALRAREX.DeDuplicator
             string extension = Utils.GetExtension(reader.GetString(3));
             string s1;
             var content = Utils.GetFileContenTypeByExtesion(extension);
-            s1 = stor.RootPath + ResolveFilePath(reader.GetInt64(2)) + Path.DirectorySeparatorChar + reader.GetString(3);
+            s1 = Path.Combine(stor.RootPath + ResolveFilePath(GetInt64(reader, 2)), reader.GetString(3));
             yield return new ViewFileRecord
             (
               stor,

@@ -876,9 +876,11 @@ namespace RALRAREX.DeDuplicator
 
                 _boxMessages.Visible = false;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                OnButtonNew(sender, e);
 
+                MessageBox.Show(this, ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -1037,9 +1039,9 @@ namespace RALRAREX.DeDuplicator
                     _task = _task.ContinueWith(AfterScanCompleted);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                MessageBox.Show(this, ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 

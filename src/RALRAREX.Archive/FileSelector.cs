@@ -128,7 +128,7 @@ namespace RALRAREX.DeDuplicator
                         || (baseDir.Length == pathLength + 1 && baseDir[pathLength] == Path.DirectorySeparatorChar)
                         || (baseDir.Length < pathLength && (baseDir[baseDir.Length - 1] == Path.DirectorySeparatorChar || path[baseDir.Length] == Path.DirectorySeparatorChar))))
                 {
-                    if (string.Compare(baseDir, 0, path, 0, baseDir.Length, ignoreCase: true) == 0)
+                    if (string.Compare(baseDir, 0, path, 0, Math.Min(baseDir.Length, pathLength), ignoreCase: true) == 0)
                     {
                         result = idx;
                         longestLength = baseDir.Length;

@@ -123,6 +123,15 @@ namespace RALRAREX.DeDuplicator.Tests
                 var actions = Assess(driver, new FileSelector(new[] { "/" }, null, new[] { "/other/**" }),
                     Record(1, "/a/k.bin"), Record(2, "/a/link/l.bin"), Record(3, "/b/link/m.bin"), Record(4, "/a/plain.bin"), Record(5, "/other/o.bin"));
                 Assert.Equal(new[] { 0L, 2L, 2L, -2L, 0L }, actions);   // the matching files linked to one of them, the last one not selected
+
+                var mismatch = Rule(list, "Press ENTER to add LINK mismatch pattern");
+                driver.Call("OnListViewRulesAfterLabelEdit", list, new LabelEditEventArgs(mismatch.Index, "**/x/**"));
+                driver.Call("OnListViewRulesAfterLabelEdit", list, new LabelEditEventArgs(mismatch.Index, "**/y/**"));
+                Order(list, "LINK mismatch pattern <**/x/**>", "LINK mismatch pattern <**/y/**>", "Retain file with shorter path");
+
+                actions = Assess(driver, new FileSelector(new[] { "/" }, null, null),
+                    Record(1, "/a/k.bin"), Record(2, "/x/l.bin"), Record(3, "/y/m.bin"), Record(4, "/b/n.bin"));
+                Assert.Equal(new[] { 1L, 0L, 0L, 1L }, actions);     // a file that matches either exclusion is not linked
             }
         }
 

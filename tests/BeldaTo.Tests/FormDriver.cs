@@ -36,9 +36,10 @@ namespace RALRAREX.DeDuplicator.Tests
 
         public void Click(string handler) => Call(handler, null, EventArgs.Empty);
 
-        /// <summary>answers the next modal dialog by its button (the file name preset in the dialog's field)</summary>
-        public void Answer(string button, Action action)
+        /// <summary>answers the next modal dialog by its button (the file name preset in the dialog's field); gives its title, null when none came</summary>
+        public string Answer(string button, Action action)
         {
+            string answered = null;
             var timer = new Timer { Interval = 200 };
             timer.Tick += (s, e) =>
             {
@@ -48,6 +49,7 @@ namespace RALRAREX.DeDuplicator.Tests
                     if (target != null)
                     {
                         timer.Stop();
+                        answered = form.Text;
                         target.PerformClick();
                         return;
                     }
@@ -62,6 +64,7 @@ namespace RALRAREX.DeDuplicator.Tests
             {
                 timer.Dispose();
             }
+            return answered;
         }
 
         static Button FindButton(Control parent, string text)

@@ -201,6 +201,45 @@ namespace RALRAREX.DeDuplicator.Tests
             }
         }
 
+        [Fact]
+        public void FilesInTheRootDirectoryMakeAGroup()
+        {
+            var names = new[] { "a", "b" }.Select(n => "/" + Path.GetFileName(_folder.Root) + n + ".bin").ToArray();
+            foreach (var name in names)
+                File.WriteAllBytes(name, Folder.Random(51200, 6));
+            try
+            {
+                using (var driver = new FormDriver())
+                {
+                    driver.Get<DataGridView>("_gridExcludePatterns").Rows.Add(false, "/*/**");    // the root's own files only
+                    var storage = driver.Scan(_database, "/");
+                    Assert.Equal(names, storage.ListDuplicatedFileRecords(0).Select(r => r.Path).Where(names.Contains).OrderBy(p => p));
+                }
+            }
+            finally
+            {
+                foreach (var name in names)
+                    File.Delete(name);
+            }
+        }
+
+        [Fact]
+        public void FileThatIsNoCatalogIsReported()
+        {
+            var text = _folder.File("notes.txt", Folder.Random(100, 7));
+            using (var driver = ScanWithForm())
+            {
+                driver.Get<TextBox>("_textBoxProjectFile").Text = text;
+                Assert.Equal("Error", driver.Answer("OK", () => driver.Answer("Open", () => driver.Click("OnButtonLoad"))));
+                Assert.Null(driver.Get<ScanStorage>("_storage"));     // the form as after New, not half of the former catalog
+                Assert.Equal(0, driver.Get<DataGridView>("_gridFiles").RowCount);
+                Assert.Equal("", driver.Get<TextBox>("_textBoxProjectFile").Text);
+
+                driver.Get<TextBox>("_textBoxProjectFile").Text = text;
+                Assert.Equal("Error", driver.Answer("OK", () => driver.Answer("Save", () => driver.Click("OnScan"))));
+            }
+        }
+
         public void Dispose() => _folder.Dispose();
     }
 }

@@ -116,6 +116,7 @@ namespace RALRAREX.DeDuplicator.Tests
             Assert.False(selector.IsFileInvolved("/data/a.tmp"));
             Assert.False(selector.IsDirectoryInvolved("/data/x"));
             Assert.True(selector.IsDirectoryInvolved("/data/x/y"));
+            Assert.True(new FileSelector(new[] { "/data/" }, null, null).IsDirectoryInvolved("/data"));    // a scan path with its separator
 
             var keep = new FileSelector(new[] { "/data" }, new[] { "/data/keep/**" }, null);
             Assert.True(keep.IsFileInvolved("/data/keep/a.txt"));

@@ -248,10 +248,12 @@ namespace RALRAREX.Common
                 {
                 case '$':
                 case '(': case ')':
+                case '+':
                 case '.':
                 case '/':
                 case '[': case '\\': case ']':
                 case '^':
+                case '{': case '|': case '}':
                     // escape original regexp words
                     sb.Append('\\');
                     break;
