@@ -230,7 +230,7 @@ namespace RALRAREX.DeDuplicator
                                              + " returning uid, file_uid"
                                              ; //  Prepared:  [ ii zzii]
     private const string SQL_LINKINFO_DELETE_OBSOLETE = "delete from bdd_linkinfo where stime != @p0 and storage_uid in (select uid from bdd_storage s where s.stime = @p0)";
-    private const string SQL_FILEPATH_DELETE_UNREFERED = "with g as (select distinct parent_uid as id from bdd_path where parent_uid is not null union select distinct path_uid from bdd_linkinfo)"
+    private const string SQL_FILEPATH_DELETE_UNREFERED = "with g as (select distinct parent_uid as id from bdd_path where parent_uid is not null union select distinct path_uid from bdd_linkinfo where path_uid is not null)"
                                                        + " delete from bdd_path where uid not in (select id from g)"
                                                        ;
     private const string SQL_LINKINFO_DELETE_STORAGE = "delete from bdd_linkinfo where storage_uid = @p0";

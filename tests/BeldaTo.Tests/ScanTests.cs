@@ -212,8 +212,20 @@ namespace RALRAREX.DeDuplicator.Tests
                 using (var driver = new FormDriver())
                 {
                     driver.Get<DataGridView>("_gridExcludePatterns").Rows.Add(false, "/*/**");    // the root's own files only
+                    driver.Get<DataGridView>("_gridScanPaths").Rows.Add(Data);
                     var storage = driver.Scan(_database, "/");
                     Assert.Equal(names, storage.ListDuplicatedFileRecords(0).Select(r => r.Path).Where(names.Contains).OrderBy(p => p));
+
+                    Directory.Delete(Path.Combine(Data, "sub"), true);
+                    driver.Click("OnScan");
+                    driver.WaitForJob();
+                }
+                using (var connection = new System.Data.SQLite.SQLiteConnection($"DataSource=\"{_database}\""))
+                using (var cmd = connection.CreateCommand())
+                {
+                    connection.Open();
+                    cmd.CommandText = "select count(*) from bdd_path where path = 'sub'";
+                    Assert.Equal(0L, cmd.ExecuteScalar());     // the gone directory leaves the catalog too
                 }
             }
             finally
