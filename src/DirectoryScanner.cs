@@ -95,8 +95,8 @@ namespace RALRAREX.DeDuplicator
                     pathQueue.Push(rootDir);
                     while (!ct.IsCancellationRequested && 0 < pathQueue.Count)
                     {
-                        var parenDir = pathQueue.Pop();
-                        var di = new DirectoryInfo(parenDir);
+                        var parentDir = pathQueue.Pop();
+                        var di = new DirectoryInfo(parentDir);
                         if (!di.Exists)
                             continue;
 
@@ -104,7 +104,7 @@ namespace RALRAREX.DeDuplicator
                         {
 
                             if (monitor != null && monitor.IsUpdateRequested())
-                                monitor.Report($"Scan directory {parenDir}", float.NaN);
+                                monitor.Report($"Scan directory {parentDir}", float.NaN);
 
                             foreach (var fsi in di.EnumerateFileSystemInfos())
                             {
@@ -121,7 +121,7 @@ namespace RALRAREX.DeDuplicator
                                     continue;
 
                                 if (monitor != null && monitor.IsUpdateRequested())
-                                    monitor.Report($"Scan directory {parenDir}", float.NaN);
+                                    monitor.Report($"Scan directory {parentDir}", float.NaN);
 
 
                                 if ((subDir = fsi as DirectoryInfo) != null)

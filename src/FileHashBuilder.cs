@@ -341,8 +341,8 @@ namespace RALRAREX.DeDuplicator
                     }
                     Int64 fileIndex = ((Int64)fileInfo.FileIndexHigh << 32) | fileInfo.FileIndexLow;
 
-                    ScanStorage.ScanFileRecord file2 = _storage.PinFileInfo(file, fileIndex);
-                    if (file2.HashValue0 != null && file2.HashValue1 != null && file2.HashValueF != null)
+                    ScanStorage.ScanFileRecord pinnedFile = _storage.PinFileInfo(file, fileIndex);
+                    if (pinnedFile.HashValue0 != null && pinnedFile.HashValue1 != null && pinnedFile.HashValueF != null)
                     {
                         // Skip already calculated files
                         continue;
@@ -355,18 +355,18 @@ namespace RALRAREX.DeDuplicator
                         Int64 segmentLength = 0L;
 
                         // Calculate hash for block 0
-                        if (file2.HashValue0 == null || file2.HashValue1 == null || file2.HashValueF == null)
+                        if (pinnedFile.HashValue0 == null || pinnedFile.HashValue1 == null || pinnedFile.HashValueF == null)
                         {
-                            segmentLength = file2.Length <= 32768L ? file2.Length : BLOCK_HASH0_LENGTH;
+                            segmentLength = pinnedFile.Length <= 32768L ? pinnedFile.Length : BLOCK_HASH0_LENGTH;
                             using (FramedStream inputStream = new FramedStream(stream, false, 0L, segmentLength))
                             {
                                 startHash = ComputeHash(digest, startHash, inputStream);
                             }
-                            _storage.AddFileHash0(file2, startHash, segmentLength);
+                            _storage.AddFileHash0(pinnedFile, startHash, segmentLength);
                         }
 
-                        if (segmentLength < file2.Length &&
-                            (file2.HashValue1 == null || file2.HashValueF == null))
+                        if (segmentLength < pinnedFile.Length &&
+                            (pinnedFile.HashValue1 == null || pinnedFile.HashValueF == null))
                         {
                             if (ct.IsCancellationRequested)
                             {
@@ -374,16 +374,16 @@ namespace RALRAREX.DeDuplicator
                             }
 
                             // Calculate hash for block 1
-                            segmentLength = file2.Length <= 262144L ? file2.Length : BLOCK_HASH1_LENGTH;
+                            segmentLength = pinnedFile.Length <= 262144L ? pinnedFile.Length : BLOCK_HASH1_LENGTH;
                             stream.Position = 0L;   // the frame starts from the current position
                             using (FramedStream inputStream = new FramedStream(stream, false, BLOCK_HASH0_LENGTH, segmentLength))
                             {
                                 startHash = ComputeHash(digest, startHash, inputStream);
                             }
-                            _storage.AddFileHash1(file2, startHash, segmentLength);
+                            _storage.AddFileHash1(pinnedFile, startHash, segmentLength);
                         }
 
-                        if (segmentLength < file2.Length && file2.HashValueF == null)
+                        if (segmentLength < pinnedFile.Length && pinnedFile.HashValueF == null)
                         {
                             if (ct.IsCancellationRequested)
                             {
@@ -392,11 +392,11 @@ namespace RALRAREX.DeDuplicator
 
                             // Calculate full hash 
                             stream.Position = 0L;
-                            using (FramedStream inputStream = new FramedStream(stream, false, BLOCK_HASH1_LENGTH, file2.Length))
+                            using (FramedStream inputStream = new FramedStream(stream, false, BLOCK_HASH1_LENGTH, pinnedFile.Length))
                             {
                                 startHash = ComputeHash(digest, startHash, inputStream);
                             }
-                            _storage.AddFileHashF(file2, startHash);
+                            _storage.AddFileHashF(pinnedFile, startHash);
                         }
                     }
                 }
@@ -467,8 +467,8 @@ namespace RALRAREX.DeDuplicator
                         }
                         Int64 fileIndex = ((Int64)fileInfo.FileIndexHigh << 32) | fileInfo.FileIndexLow;
 
-                        ScanStorage.ScanFileRecord file2 = _storage.PinFileInfo(file, fileIndex);
-                        if (!Object.ReferenceEquals(file2, file) && file2.HashValueI != null)
+                        ScanStorage.ScanFileRecord pinnedFile = _storage.PinFileInfo(file, fileIndex);
+                        if (!Object.ReferenceEquals(pinnedFile, file) && pinnedFile.HashValueI != null)
                         {
                             // Skip already calculated file
                             continue;
@@ -478,7 +478,7 @@ namespace RALRAREX.DeDuplicator
                         Int32 x = 0, y = 0, z = 0;
                         using (FileStream stream = new FileStream(new Microsoft.Win32.SafeHandles.SafeFileHandle(handle, false), FileAccess.Read))
                         {
-                            using (FramedStream inputStream = new FramedStream(stream, false, 0L, file2.Length))
+                            using (FramedStream inputStream = new FramedStream(stream, false, 0L, pinnedFile.Length))
                             {
                                 try
                                 {
@@ -493,7 +493,7 @@ namespace RALRAREX.DeDuplicator
                                 }
                             }
                         }
-                        _storage.AddFileImageHash(file2, traceArray, x, y, z);
+                        _storage.AddFileImageHash(pinnedFile, traceArray, x, y, z);
                     }
                     catch (Exception e)
                     {
@@ -574,8 +574,8 @@ namespace RALRAREX.DeDuplicator
                     }
                     Int64 fileIndex = ((Int64)fileInfo.FileIndexHigh << 32) | fileInfo.FileIndexLow;
 
-                    ScanStorage.ScanFileRecord file2 = _storage.PinFileInfo(file, fileIndex);
-                    if (!Object.ReferenceEquals(file2, file) && file2.HashValue0 != null)
+                    ScanStorage.ScanFileRecord pinnedFile = _storage.PinFileInfo(file, fileIndex);
+                    if (!Object.ReferenceEquals(pinnedFile, file) && pinnedFile.HashValue0 != null)
                     {
                         // Skip already calculated files
                         continue;
@@ -589,7 +589,7 @@ namespace RALRAREX.DeDuplicator
                             startHash = ComputeHash(digest, startHash, inputStream);
                         }
                     }
-                    _storage.AddFileHash0(file2, startHash, segmentLength);
+                    _storage.AddFileHash0(pinnedFile, startHash, segmentLength);
                 }
                 catch (Exception e)
                 {
@@ -605,7 +605,7 @@ namespace RALRAREX.DeDuplicator
 
             if (monitor != null)
             {
-                _storage.CountFiles4MidleHash(BLOCK_HASH1_LENGTH, 262144L, out totalCount, out totalSize);
+                _storage.CountFiles4MiddleHash(BLOCK_HASH1_LENGTH, 262144L, out totalCount, out totalSize);
                 if (ct.IsCancellationRequested)
                 {
                     return;
@@ -614,7 +614,7 @@ namespace RALRAREX.DeDuplicator
 
             summedCount = 0L;
             summedSize = 0L;
-            foreach (ScanStorage.ScanFileRecord file in _storage.ListFiles4MidleHash())
+            foreach (ScanStorage.ScanFileRecord file in _storage.ListFiles4MiddleHash())
             {
                 if (ct.IsCancellationRequested)
                 {
@@ -648,8 +648,8 @@ namespace RALRAREX.DeDuplicator
                     }
                     Int64 fileIndex = ((Int64)fileInfo.FileIndexHigh << 32) | fileInfo.FileIndexLow;
 
-                    ScanStorage.ScanFileRecord file2 = _storage.PinFileInfo(file, fileIndex);
-                    if (!Object.ReferenceEquals(file2, file) && file2.HashValue1 != null)
+                    ScanStorage.ScanFileRecord pinnedFile = _storage.PinFileInfo(file, fileIndex);
+                    if (!Object.ReferenceEquals(pinnedFile, file) && pinnedFile.HashValue1 != null)
                     {
                         // Skip already calculated files
                         continue;
@@ -663,7 +663,7 @@ namespace RALRAREX.DeDuplicator
                             startHash = ComputeHash(digest, file.HashValue0, inputStream);
                         }
                     }
-                    _storage.AddFileHash1(file2, startHash, segmentLength);
+                    _storage.AddFileHash1(pinnedFile, startHash, segmentLength);
                 }
                 catch (Exception e)
                 {
@@ -721,8 +721,8 @@ namespace RALRAREX.DeDuplicator
                     }
                     Int64 fileIndex = ((Int64)fileInfo.FileIndexHigh << 32) | fileInfo.FileIndexLow;
 
-                    ScanStorage.ScanFileRecord file2 = _storage.PinFileInfo(file, fileIndex);
-                    if (!Object.ReferenceEquals(file2, file) && file2.HashValueF != null)
+                    ScanStorage.ScanFileRecord pinnedFile = _storage.PinFileInfo(file, fileIndex);
+                    if (!Object.ReferenceEquals(pinnedFile, file) && pinnedFile.HashValueF != null)
                     {
                         // Skip already calculated file
                         continue;
@@ -736,7 +736,7 @@ namespace RALRAREX.DeDuplicator
                             startHash = ComputeHash(digest, file.HashValue1, inputStream);
                         }
                     }
-                    _storage.AddFileHashF(file2, startHash);
+                    _storage.AddFileHashF(pinnedFile, startHash);
                 }
                 catch (Exception e)
                 {
@@ -805,8 +805,8 @@ namespace RALRAREX.DeDuplicator
                         }
                         Int64 fileIndex = ((Int64)fileInfo.FileIndexHigh << 32) | fileInfo.FileIndexLow;
 
-                        ScanStorage.ScanFileRecord file2 = _storage.PinFileInfo(file, fileIndex);
-                        if (!Object.ReferenceEquals(file2, file) && file2.HashValueI != null)
+                        ScanStorage.ScanFileRecord pinnedFile = _storage.PinFileInfo(file, fileIndex);
+                        if (!Object.ReferenceEquals(pinnedFile, file) && pinnedFile.HashValueI != null)
                         {
                             // Skip already calculated file
                             continue;
@@ -816,7 +816,7 @@ namespace RALRAREX.DeDuplicator
                         Int32 x = 0, y = 0, z = 0;
                         using (FileStream stream = new FileStream(new Microsoft.Win32.SafeHandles.SafeFileHandle(handle, false), FileAccess.Read))
                         {
-                            using (FramedStream inputStream = new FramedStream(stream, false, 0L, file2.Length))
+                            using (FramedStream inputStream = new FramedStream(stream, false, 0L, pinnedFile.Length))
                             {
                                 try
                                 {
@@ -831,7 +831,7 @@ namespace RALRAREX.DeDuplicator
                                 }
                             }
                         }
-                        _storage.AddFileImageHash(file2, traceArray, x, y, z);
+                        _storage.AddFileImageHash(pinnedFile, traceArray, x, y, z);
                     }
                     catch (Exception e)
                     {

@@ -577,13 +577,13 @@ namespace RALRAREX.DeDuplicator
             this._gridExcludePatterns.Size = new System.Drawing.Size(496, 119);
             this._gridExcludePatterns.TabIndex = 0;
             this._gridExcludePatterns.CellBeginEdit += new System.Windows.Forms.DataGridViewCellCancelEventHandler(this.OnGridCellPreventChanges);
-            this._gridExcludePatterns.CellContentClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.OnGridExludedPatternsCellContentClick);
-            this._gridExcludePatterns.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.OnGridExludedPatternsValueChanged);
-            this._gridExcludePatterns.RowValidating += new System.Windows.Forms.DataGridViewCellCancelEventHandler(this.OnGridExludedPatternsRowValidating);
+            this._gridExcludePatterns.CellContentClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.OnGridExcludePatternsCellContentClick);
+            this._gridExcludePatterns.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.OnGridExcludePatternsValueChanged);
+            this._gridExcludePatterns.RowValidating += new System.Windows.Forms.DataGridViewCellCancelEventHandler(this.OnGridExcludePatternsRowValidating);
             this._gridExcludePatterns.UserDeletedRow += new System.Windows.Forms.DataGridViewRowEventHandler(this.OnGridRowUserChanged);
             this._gridExcludePatterns.UserDeletingRow += new System.Windows.Forms.DataGridViewRowCancelEventHandler(this.OnGridRowPreventChanges);
-            this._gridExcludePatterns.DragDrop += new System.Windows.Forms.DragEventHandler(this.OnGridExludedPatternsDragDrop);
-            this._gridExcludePatterns.DragEnter += new System.Windows.Forms.DragEventHandler(this.OnGridExludedPatternsDragEnter);
+            this._gridExcludePatterns.DragDrop += new System.Windows.Forms.DragEventHandler(this.OnGridExcludePatternsDragDrop);
+            this._gridExcludePatterns.DragEnter += new System.Windows.Forms.DragEventHandler(this.OnGridExcludePatternsDragEnter);
             // 
             // _colExcludeInverse
             // 
@@ -1002,7 +1002,7 @@ namespace RALRAREX.DeDuplicator
             this._panelStatFileLength.Name = "_panelStatFileLength";
             this._panelStatFileLength.Size = new System.Drawing.Size(259, 137);
             this._panelStatFileLength.TabIndex = 3;
-            this._panelStatFileLength.Paint += new System.Windows.Forms.PaintEventHandler(this.OnPanelStatFileLengPaint);
+            this._panelStatFileLength.Paint += new System.Windows.Forms.PaintEventHandler(this.OnPanelStatFileLengthPaint);
             // 
             // _panelStatFileTypes
             // 

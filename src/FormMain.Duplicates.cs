@@ -767,7 +767,7 @@ namespace RALRAREX.DeDuplicator
                     foreach (var r in _storage.ListDuplicatedFileRecords(0))
                     {
                         var ext = Utils.GetExtension(r.Path);
-                        var contentType = Utils.GetFileContenTypeByExtesion(ext);
+                        var contentType = Utils.GetFileContentTypeByExtension(ext);
                         if (groupNo != r.GroupNo)
                         {
                             groupNo = r.GroupNo;
@@ -797,7 +797,7 @@ namespace RALRAREX.DeDuplicator
                     foreach (var r in _storage.ListAllFileRecords())
                     {
                         var ext = Utils.GetExtension(r.Path);
-                        var contentType = Utils.GetFileContenTypeByExtesion(ext);
+                        var contentType = Utils.GetFileContentTypeByExtension(ext);
                         if (groupNo != r.GroupNo)
                         {
                             groupNo = r.GroupNo;
@@ -826,7 +826,7 @@ namespace RALRAREX.DeDuplicator
                     foreach (var r in _storage.ListUniqueFileRecords())
                     {
                         var ext = Utils.GetExtension(r.Path);
-                        writer.Write(format[1], r.GroupNo, r.Length, r.MTime, r.Path, ext, Utils.GetFileContenTypeByExtesion(ext), ResObject(r.ResX), ResObject(r.ResY), ResObject(r.ResZ));
+                        writer.Write(format[1], r.GroupNo, r.Length, r.MTime, r.Path, ext, Utils.GetFileContentTypeByExtension(ext), ResObject(r.ResX), ResObject(r.ResY), ResObject(r.ResZ));
                     }
                 }
             }

@@ -213,7 +213,7 @@ namespace RALRAREX.DeDuplicator
             return buffer.ToString();
         }
 
-        private bool InBackgroundProcessin
+        private bool InBackgroundProcessing
         {
             get { return (_status & 0x02) != 0; }
         }
@@ -483,7 +483,7 @@ namespace RALRAREX.DeDuplicator
 
         private void OnTreeViewDirectoriesBeforeCheck(object sender, TreeViewCancelEventArgs e)
         {
-            e.Cancel = (_status & 1) == 0 && InBackgroundProcessin;
+            e.Cancel = (_status & 1) == 0 && InBackgroundProcessing;
         }
 
         private void OnTreeViewDirectoriesAfterCheck(object sender, TreeViewEventArgs e)
@@ -533,12 +533,12 @@ namespace RALRAREX.DeDuplicator
 
         private void OnGridCellPreventChanges(object sender, DataGridViewCellCancelEventArgs e)
         {
-            e.Cancel = InBackgroundProcessin;
+            e.Cancel = InBackgroundProcessing;
         }
 
         private void OnGridRowPreventChanges(object sender, DataGridViewRowCancelEventArgs e)
         {
-            e.Cancel = InBackgroundProcessin;
+            e.Cancel = InBackgroundProcessing;
         }
 
         private void OnGridRowUserChanged(object sender, EventArgs e)
@@ -548,7 +548,7 @@ namespace RALRAREX.DeDuplicator
 
         private void OnGridScanPathsCellContentClick(object sender, DataGridViewCellEventArgs e)
         {
-            if (0 <= e.RowIndex && e.ColumnIndex == _colDirectoryRemove.Index && !InBackgroundProcessin)
+            if (0 <= e.RowIndex && e.ColumnIndex == _colDirectoryRemove.Index && !InBackgroundProcessing)
             {
                 _gridScanPaths.Rows.RemoveAt(e.RowIndex);
 
@@ -556,9 +556,9 @@ namespace RALRAREX.DeDuplicator
             }
         }
 
-        private void OnGridExludedPatternsCellContentClick(object sender, DataGridViewCellEventArgs e)
+        private void OnGridExcludePatternsCellContentClick(object sender, DataGridViewCellEventArgs e)
         {
-            if (0 <= e.RowIndex && e.ColumnIndex == _colExcludeRemove.Index && !InBackgroundProcessin)
+            if (0 <= e.RowIndex && e.ColumnIndex == _colExcludeRemove.Index && !InBackgroundProcessing)
             {
                 _gridExcludePatterns.Rows.RemoveAt(e.RowIndex);
 
@@ -570,12 +570,12 @@ namespace RALRAREX.DeDuplicator
             }
         }
 
-        private void OnGridExludedPatternsValueChanged(object sender, DataGridViewCellEventArgs e)
+        private void OnGridExcludePatternsValueChanged(object sender, DataGridViewCellEventArgs e)
         {
             UpdateAllNodesSelection();
         }
 
-        private void OnGridExludedPatternsRowValidating(object sender, DataGridViewCellCancelEventArgs e)
+        private void OnGridExcludePatternsRowValidating(object sender, DataGridViewCellCancelEventArgs e)
         {
             DataGridViewRow row = _gridExcludePatterns.Rows[e.RowIndex];
 
@@ -593,7 +593,7 @@ namespace RALRAREX.DeDuplicator
 
         private void OnGridScanPathsDragEnter(object sender, DragEventArgs e)
         {
-            e.Effect = !InBackgroundProcessin && e.Data.GetDataPresent(DataFormats.FileDrop) ? DragDropEffects.Copy : DragDropEffects.None;
+            e.Effect = !InBackgroundProcessing && e.Data.GetDataPresent(DataFormats.FileDrop) ? DragDropEffects.Copy : DragDropEffects.None;
         }
 
         private void OnGridScanPathsDragDrop(object sender, DragEventArgs e)
@@ -609,12 +609,12 @@ namespace RALRAREX.DeDuplicator
             UpdateAllNodesSelection();
         }
 
-        private void OnGridExludedPatternsDragEnter(object sender, DragEventArgs e)
+        private void OnGridExcludePatternsDragEnter(object sender, DragEventArgs e)
         {
             OnGridScanPathsDragEnter(sender, e);
         }
 
-        private void OnGridExludedPatternsDragDrop(object sender, DragEventArgs e)
+        private void OnGridExcludePatternsDragDrop(object sender, DragEventArgs e)
         {
             foreach (string path in (string[])e.Data.GetData(DataFormats.FileDrop))
             {
@@ -940,11 +940,11 @@ namespace RALRAREX.DeDuplicator
                 {
                     List<string> filter = new List<string>();
 
-                    foreach (DriveInfo driver in DriveInfo.GetDrives())
+                    foreach (DriveInfo drive in DriveInfo.GetDrives())
                     {
-                        if(driver.IsReady && (driver.DriveType == DriveType.CDRom || driver.DriveType == DriveType.Removable))
+                        if(drive.IsReady && (drive.DriveType == DriveType.CDRom || drive.DriveType == DriveType.Removable))
                         {
-                            filter.Add(driver.Name);
+                            filter.Add(drive.Name);
                         }
                     }
 
@@ -956,9 +956,9 @@ namespace RALRAREX.DeDuplicator
                 {
                     if (sender is ToolStripMenuItem tsi && tsi.Tag != null)
                     {
-                        string driver = tsi.Tag.ToString();
+                        string drive = tsi.Tag.ToString();
 
-                        scanDirectories = scanDirectories.Where(p => p.StartsWith(driver, StringComparison.InvariantCultureIgnoreCase)).ToArray();
+                        scanDirectories = scanDirectories.Where(p => p.StartsWith(drive, StringComparison.InvariantCultureIgnoreCase)).ToArray();
 
                         omitNonRoots = true;
                     }
@@ -1007,24 +1007,24 @@ namespace RALRAREX.DeDuplicator
                     _lbMessages.Items.Clear();
                     _lbMessages.Items.Add("Scanning ...");
 
-                    ProgressMonitor monitor1 = new ProgressMonitor(this, UpdateFilesStatistic);
+                    ProgressMonitor scanMonitor = new ProgressMonitor(this, UpdateFilesStatistic);
 
-                    _task = Task.Run(() => scanner.Scan(ctoken, monitor1, scanDirectories));
+                    _task = Task.Run(() => scanner.Scan(ctoken, scanMonitor, scanDirectories));
 
                     _task = _task.ContinueWith(RefreshStatistics);
 
                     bool fuzzyImages = _cbFuzzyImageSearch.Checked;
 
                     FileHashBuilder solver = new FileHashBuilder(_storage, omitNonRoots, fuzzyImages);
-                    ProgressMonitor monitor2 = new ProgressMonitor(this, UpdateGroupsStatistic);
+                    ProgressMonitor hashMonitor = new ProgressMonitor(this, UpdateGroupsStatistic);
 
-                    _task = _task.ContinueWith((t) => solver.CatalogFiles(ctoken, monitor2), ctoken, TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.Default);
+                    _task = _task.ContinueWith((t) => solver.CatalogFiles(ctoken, hashMonitor), ctoken, TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.Default);
 
                     _task = _task.ContinueWith(RefreshStatistics);
 
                     if (!omitNonRoots)
                     {
-                        _task = _task.ContinueWith((t) => solver.CalculateHash(ctoken, monitor2), ctoken, TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.Default);
+                        _task = _task.ContinueWith((t) => solver.CalculateHash(ctoken, hashMonitor), ctoken, TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.Default);
                     }
 
                     _task = _task.ContinueWith((t) => _storage.Cleanup(), TaskContinuationOptions.OnlyOnRanToCompletion);
@@ -1196,7 +1196,7 @@ namespace RALRAREX.DeDuplicator
             DrawStatisticPie(e.Graphics, ((Control)sender).ClientRectangle, FILE_STAT_COLORS, new long[] { _statQUnique, _statQNonUniqueGroups, _statQNonUnique - _statQNonUniqueGroups, _statQTotal - _statQUnique - _statQNonUnique });
         }
 
-        private void OnPanelStatFileLengPaint(object sender, PaintEventArgs e)
+        private void OnPanelStatFileLengthPaint(object sender, PaintEventArgs e)
         {
             DrawStatisticPie(e.Graphics, ((Control)sender).ClientRectangle, FILE_STAT_COLORS, new long[] { _statLUnique, _statLNonUniqueGroups, _statLNonUnique - _statLNonUniqueGroups, _statLTotal - _statLUnique - _statLNonUnique });
         }
@@ -1232,7 +1232,7 @@ namespace RALRAREX.DeDuplicator
         {
             if (0 <= e.RowIndex && e.ColumnIndex == _colVolumeActionRemove.Index)
             {
-                if (!InBackgroundProcessin)
+                if (!InBackgroundProcessing)
                 {
                     _storage.RemoveStorage(Convert.ToInt64(_gridVolumes.Rows[e.RowIndex].Tag));
 

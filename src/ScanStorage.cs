@@ -1429,7 +1429,7 @@ namespace RALRAREX.DeDuplicator
       IDbCommand cmd = PrepareCommand(SQL_LINKINFO_UPSERT, PrepareSqlI2T3D2I1);
 
       var extension = Utils.GetExtension(fileInfo.Name);
-      var contentType = Utils.GetFileContenTypeByExtesion(extension);
+      var contentType = Utils.GetFileContentTypeByExtension(extension);
 
       ((IDataParameter)cmd.Parameters[0]).Value = stor.UID;
       ((IDataParameter)cmd.Parameters[1]).Value = uid == 0L ? DBNull.Value : (object)uid;
@@ -1656,7 +1656,7 @@ namespace RALRAREX.DeDuplicator
           {
             DataStorage stor = ResolveStorage(reader.GetInt64(1));
             string s1 = reader.GetString(3);
-            var content = Utils.GetFileContenTypeByExtesion(Utils.GetExtension(s1));
+            var content = Utils.GetFileContentTypeByExtension(Utils.GetExtension(s1));
             s1 = Path.Combine(stor.RootPath + ResolveFilePath(GetInt64(reader, 2)), s1);
 
             yield return new ScanFileRecord
@@ -1737,7 +1737,7 @@ namespace RALRAREX.DeDuplicator
           {
             var stor = ResolveStorage(reader.GetInt64(1));
             var name = reader.GetString(3);
-            var content = Utils.GetFileContenTypeByExtesion(Utils.GetExtension(name));
+            var content = Utils.GetFileContentTypeByExtension(Utils.GetExtension(name));
             name = Path.Combine(stor.RootPath + ResolveFilePath(GetInt64(reader, 2)), name);
 
             yield return new ScanFileRecord
@@ -1799,7 +1799,7 @@ namespace RALRAREX.DeDuplicator
       }
     }
 
-    public void CountFiles4MidleHash(long lengthFrom, long lengthTill, out long totalNumber, out long totalLength)
+    public void CountFiles4MiddleHash(long lengthFrom, long lengthTill, out long totalNumber, out long totalLength)
     {
       IDbDataParameter prm;
 
@@ -1917,7 +1917,7 @@ namespace RALRAREX.DeDuplicator
           {
             var stor = ResolveStorage(reader.GetInt64(1));
             var name = reader.GetString(3);
-            var content = Utils.GetFileContenTypeByExtesion(Utils.GetExtension(name));
+            var content = Utils.GetFileContentTypeByExtension(Utils.GetExtension(name));
             name = Path.Combine(stor.RootPath + ResolveFilePath(GetInt64(reader, 2)), name);
 
             yield return new ScanFileRecord
@@ -1940,7 +1940,7 @@ namespace RALRAREX.DeDuplicator
       }
     }
 
-    public IEnumerable<ScanFileRecord> ListFiles4MidleHash()
+    public IEnumerable<ScanFileRecord> ListFiles4MiddleHash()
     {
       using (IDbCommand cmd = _connection.CreateCommand())
       {
@@ -1959,7 +1959,7 @@ namespace RALRAREX.DeDuplicator
           {
             var stor = ResolveStorage(reader.GetInt64(1));
             var name = reader.GetString(3);
-            var content = Utils.GetFileContenTypeByExtesion(Utils.GetExtension(name));
+            var content = Utils.GetFileContentTypeByExtension(Utils.GetExtension(name));
             name = Path.Combine(stor.RootPath + ResolveFilePath(GetInt64(reader, 2)), name);
 
             yield return new ScanFileRecord
@@ -2001,7 +2001,7 @@ namespace RALRAREX.DeDuplicator
           {
             var stor = ResolveStorage(reader.GetInt64(1));
             var name = reader.GetString(3);
-            var content = Utils.GetFileContenTypeByExtesion(Utils.GetExtension(name));
+            var content = Utils.GetFileContentTypeByExtension(Utils.GetExtension(name));
             name = Path.Combine(stor.RootPath + ResolveFilePath(GetInt64(reader, 2)), name);
 
             yield return new ScanFileRecord
@@ -2049,7 +2049,7 @@ namespace RALRAREX.DeDuplicator
           {
             var stor = ResolveStorage(reader.GetInt64(1));
             var name = reader.GetString(3);
-            var content = Utils.GetFileContenTypeByExtesion(Utils.GetExtension(name));
+            var content = Utils.GetFileContentTypeByExtension(Utils.GetExtension(name));
             name = Path.Combine(stor.RootPath + ResolveFilePath(GetInt64(reader, 2)), name);
 
             yield return new ScanFileRecord
@@ -2218,7 +2218,7 @@ namespace RALRAREX.DeDuplicator
           
           string extension = Utils.GetExtension(reader.GetString(3));
           string s1;
-          var content = Utils.GetFileContenTypeByExtesion(extension);
+          var content = Utils.GetFileContentTypeByExtension(extension);
           s1 = Path.Combine(stor.RootPath + ResolveFilePath(GetInt64(reader, 2)), reader.GetString(3));
           yield return new ViewFileRecord
           (
@@ -2255,7 +2255,7 @@ namespace RALRAREX.DeDuplicator
 
             string extension = Utils.GetExtension(reader.GetString(3));
             string s1;
-            var content = Utils.GetFileContenTypeByExtesion(extension);
+            var content = Utils.GetFileContentTypeByExtension(extension);
             s1 = Path.Combine(stor.RootPath + ResolveFilePath(GetInt64(reader, 2)), reader.GetString(3));
             yield return new ViewFileRecord
             (
@@ -2293,7 +2293,7 @@ namespace RALRAREX.DeDuplicator
 
             string extension = Utils.GetExtension(reader.GetString(3));
             string s1;
-            var content = Utils.GetFileContenTypeByExtesion(extension);
+            var content = Utils.GetFileContentTypeByExtension(extension);
             s1 = Path.Combine(stor.RootPath + ResolveFilePath(GetInt64(reader, 2)), reader.GetString(3));
             yield return new ViewFileRecord
             (

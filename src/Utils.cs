@@ -15,7 +15,7 @@ namespace RALRAREX.DeDuplicator
         return null; // no extension
     }
 
-    public static FileContentType GetFileContenTypeByExtesion(string ext)
+    public static FileContentType GetFileContentTypeByExtension(string ext)
     {
       if (!String.IsNullOrEmpty(ext))
       {

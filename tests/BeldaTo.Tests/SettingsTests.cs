@@ -160,7 +160,7 @@ namespace RALRAREX.DeDuplicator.Tests
                 var excludes = driver.Get<DataGridView>("_gridExcludePatterns");
                 excludes.Rows.Add(false, "");
                 var args = new DataGridViewCellCancelEventArgs(1, 0);
-                driver.Call("OnGridExludedPatternsRowValidating", excludes, args);
+                driver.Call("OnGridExcludePatternsRowValidating", excludes, args);
                 Assert.True(args.Cancel);
                 Assert.NotEmpty(excludes.Rows[0].ErrorText);
             }
@@ -176,11 +176,11 @@ namespace RALRAREX.DeDuplicator.Tests
                 Func<string[], DragEventArgs> drop = paths => new DragEventArgs(new DataObject(DataFormats.FileDrop, paths), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.None);
 
                 var enter = drop(new[] { a });
-                driver.Call("OnGridExludedPatternsDragEnter", null, enter);
+                driver.Call("OnGridExcludePatternsDragEnter", null, enter);
                 Assert.Equal(DragDropEffects.Copy, enter.Effect);
                 driver.Call("OnGridScanPathsDragDrop", null, drop(new[] { _folder.Root, file }));
                 Assert.Equal(new[] { _folder.Root }, Column(driver.Get<DataGridView>("_gridScanPaths"), 0));
-                driver.Call("OnGridExludedPatternsDragDrop", null, drop(new[] { a, file }));
+                driver.Call("OnGridExcludePatternsDragDrop", null, drop(new[] { a, file }));
                 Assert.Equal(new[] { a + "/**", file }, Column(driver.Get<DataGridView>("_gridExcludePatterns"), 1));
             }
         }
