@@ -319,7 +319,7 @@ namespace RALRAREX.DeDuplicator
                 ++summedCount;
                 summedSize += file.Length;
 
-                // 0x08000000 (FILE_FLAG_BACKUP_SEMANTICS) |
+                // 0x08000000 (FILE_FLAG_SEQUENTIAL_SCAN) |
                 // 0x00000080 (FILE_ATTRIBUTE_NORMAL)
                 IntPtr handle = WindowsAPI.CreateFile(file.Path, FileAccess.Read, FileShare.ReadWrite, IntPtr.Zero, FileMode.Open, 0x08000080U, IntPtr.Zero);
                 if (handle.ToInt64() < 0L)
@@ -552,7 +552,7 @@ namespace RALRAREX.DeDuplicator
                 ++summedCount;
                 summedSize += segmentLength;
 
-                // 0x08000000 (FILE_FLAG_BACKUP_SEMANTICS) |
+                // 0x08000000 (FILE_FLAG_SEQUENTIAL_SCAN) |
                 // 0x00000080 (FILE_ATTRIBUTE_NORMAL)
                 IntPtr handle = WindowsAPI.CreateFile(file.Path, FileAccess.Read, FileShare.ReadWrite, IntPtr.Zero, FileMode.Open, 0x08000080U, IntPtr.Zero);
                 if (handle.ToInt64() < 0L)

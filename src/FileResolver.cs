@@ -131,8 +131,6 @@ namespace RALRAREX.DeDuplicator
                     rec.Action = 0;
                     if (_selector.IsFileInvolved(rec.Path))
                     {
-                        rec.Action = 0;
-
                         if (0 <= countIndex)
                         {
                             if (orderIndex == null || orderIndex.Length == countIndex)

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using RALRAREX.Common;
-using RALRAREX.DeDuplicator;
 using RALRAREX.WinAPI;
 
 namespace RALRAREX.DeDuplicator
@@ -579,7 +578,7 @@ namespace RALRAREX.DeDuplicator
                     return false; // cannot open file info, possibly file is locked
                 }
                 if ((((long)fi.FileSizeHigh << 32) | fi.FileSizeLow) != record.Length
-                    || (((long)fi.LastWriteTime.dwHighDateTime << 32) | (long)(uint)fi.LastWriteTime.dwLowDateTime) != record.MTime.ToFileTime()
+                    || (((long)fi.LastWriteTime.dwHighDateTime << 32) | (uint)fi.LastWriteTime.dwLowDateTime) != record.MTime.ToFileTime()
                     || string.Equals(record.Storage.SerialNumber, ScanStorage.FormatVolumeSerialNumber(fi.VolumeSerialNumber)) == false)
                 {
                     return false; // file changed, treat it as file disappeared
@@ -712,7 +711,6 @@ namespace RALRAREX.DeDuplicator
                 }
                 else if (0 < r.Action && r.Action == r.UID)
                 {
-                    current = IsFilePresent(r) ? r : null;
                     current = IsFilePresent(r) ? r : null;
                     r.Action = 0;
                     _storage.UpdateFileAction(r.UID, r.Action);

@@ -110,8 +110,6 @@ namespace RALRAREX.DeDuplicator
         {
             if (node.IsExpanded)
             {
-                bool check = node.Checked;
-
                 for (var sub = node.FirstNode; sub != null; sub = sub.NextNode)
                 {
                     string subpath = Path.Combine(path, sub.Text);
@@ -130,8 +128,6 @@ namespace RALRAREX.DeDuplicator
         {
             if (node.IsExpanded)
             {
-                bool check = node.Checked;
-
                 for (var sub = node.FirstNode; sub != null; sub = sub.NextNode)
                 {
                     string subpath = Path.Combine(path, sub.Text);
