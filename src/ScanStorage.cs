@@ -230,7 +230,7 @@ namespace RALRAREX.DeDuplicator
                                              + " returning uid, file_uid"
                                              ; //  Prepared:  [ ii zzii]
     private const string SQL_LINKINFO_DELETE_OBSOLETE = "delete from bdd_linkinfo where stime != @p0 and storage_uid in (select uid from bdd_storage s where s.stime = @p0)";
-    private const string SQL_FILEPATH_DELETE_UNREFERED = "with g as (select distinct parent_uid as id from bdd_path where parent_uid is not null union select distinct path_uid from bdd_linkinfo where path_uid is not null)"
+    private const string SQL_FILEPATH_DELETE_UNREFERENCED = "with g as (select distinct parent_uid as id from bdd_path where parent_uid is not null union select distinct path_uid from bdd_linkinfo where path_uid is not null)"
                                                        + " delete from bdd_path where uid not in (select id from g)"
                                                        ;
     private const string SQL_LINKINFO_DELETE_STORAGE = "delete from bdd_linkinfo where storage_uid = @p0";
@@ -332,11 +332,11 @@ namespace RALRAREX.DeDuplicator
     private const string SQL_LINKINFO_UNLINK_OBSOLETE_FILE = "update bdd_linkinfo set file_uid = null"
                                                            + " where file_uid is not null and not exists (select 1 from bdd_fileinfo s where s.uid = bdd_linkinfo.file_uid and s.length = bdd_linkinfo.length and s.mtime = bdd_linkinfo.mtime and s.storage_uid = bdd_linkinfo.storage_uid)"
                                                            ;
-    private const string SQL_FILEINFO_DELETE_UNREFERED = "delete from bdd_fileinfo"
+    private const string SQL_FILEINFO_DELETE_UNREFERENCED = "delete from bdd_fileinfo"
                                                        + " where not exists (select 1 from bdd_linkinfo s where s.file_uid = bdd_fileinfo.uid and s.length = bdd_fileinfo.length)"
                                                        ;
 
-    private const string SQL_STORAGE_DELETE_UNREFERED = "delete from bdd_storage where uid not in (select distinct storage_uid as id from bdd_linkinfo)";
+    private const string SQL_STORAGE_DELETE_UNREFERENCED = "delete from bdd_storage where uid not in (select distinct storage_uid as id from bdd_linkinfo)";
 
     private const string SQL_GROUPLEAD_TABLE_NAME = "bdd_grouplead";
     private const string SQL_GROUPLEAD_CREATE_TABLE = "create table bdd_grouplead (fileno integer primary key)";
@@ -1347,7 +1347,7 @@ namespace RALRAREX.DeDuplicator
 
         if (cntLinks)
         {
-          cmd.CommandText = SQL_FILEPATH_DELETE_UNREFERED; //  DELETE FROM bdd_path
+          cmd.CommandText = SQL_FILEPATH_DELETE_UNREFERENCED; //  DELETE FROM bdd_path
           do
           {
           }
@@ -1505,7 +1505,7 @@ namespace RALRAREX.DeDuplicator
         cmd.CommandText = SQL_LINKINFO_DELETE_OBSOLETE; // DELETE FROM bdd_linkinfo WHERE stime!=@p0
         cmd.ExecuteNonQuery();
 
-        cmd.CommandText = SQL_FILEPATH_DELETE_UNREFERED; //  DELETE FROM bdd_path
+        cmd.CommandText = SQL_FILEPATH_DELETE_UNREFERENCED; //  DELETE FROM bdd_path
         do
         {
         }
@@ -2186,10 +2186,10 @@ namespace RALRAREX.DeDuplicator
         cmd.ExecuteNonQuery();
 
 
-        cmd.CommandText = SQL_FILEINFO_DELETE_UNREFERED;
+        cmd.CommandText = SQL_FILEINFO_DELETE_UNREFERENCED;
         cmd.ExecuteNonQuery();
 
-        cmd.CommandText = SQL_STORAGE_DELETE_UNREFERED;
+        cmd.CommandText = SQL_STORAGE_DELETE_UNREFERENCED;
         cmd.ExecuteNonQuery();
 
       }
