@@ -351,6 +351,7 @@ namespace RALRAREX.DeDuplicator
                     using (FileStream stream = new FileStream(new Microsoft.Win32.SafeHandles.SafeFileHandle(handle, false), FileAccess.Read))
                     {
                         Byte[] startHash = null;
+                        digest.Dispose();
                         digest = HashAlgorithm.Create(_storage.HashFunction);
                         Int64 segmentLength = 0L;
 

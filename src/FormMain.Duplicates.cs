@@ -199,7 +199,7 @@ namespace RALRAREX.DeDuplicator
             // strike out
             if (record.Action == -1)
             {
-                e.CellStyle.Font = new Font(e.CellStyle.Font, FontStyle.Strikeout);
+                e.CellStyle.Font = _strikeoutFont ?? (_strikeoutFont = new Font(e.CellStyle.Font, FontStyle.Strikeout));
             }
             if (!PrepareFileSelector().IsFileInvolved(record.Path))
             {

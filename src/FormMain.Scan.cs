@@ -1176,6 +1176,7 @@ namespace RALRAREX.DeDuplicator
             if (InvokeRequired)
             {
                 Invoke(new Action<Task>(RefreshStatistics), task);
+                task.Wait(); // a failed or skipped step stops the steps after it
                 return;
             }
 

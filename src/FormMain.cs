@@ -74,6 +74,8 @@ namespace RALRAREX.DeDuplicator
     // open preview windows by link UID
     readonly MRUCacheSmall<long, PreviewForm> _previewForms = new MRUCacheSmall<long, PreviewForm>(8);
     readonly Random _rnd = new Random();
+    // the font of deleted files' rows, made once
+    Font _strikeoutFont;
 
     public FormMain()
     {

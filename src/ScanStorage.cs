@@ -389,11 +389,13 @@ namespace RALRAREX.DeDuplicator
         _hashFunction = this.LoadState("HashFunction") ?? _hashFunction;
 
         var str = LoadState("RecentProcessStage");
-        if (!string.IsNullOrEmpty(str) && Enum.TryParse<ScanStorage.ProcessStage>(str, out _stage) && _stage == ScanStorage.ProcessStage.ScanStartetd)
+        if (!string.IsNullOrEmpty(str))
+          Enum.TryParse<ScanStorage.ProcessStage>(str, out _stage);
+        LoadScanStatistics();
+        if (_stage == ScanStorage.ProcessStage.ScanStartetd)
         {
           _stage = _statQuantityTotal == 0 ? ProcessStage.Initial : ProcessStage.ScanCompleted;
         }
-        LoadScanStatistics();
       }
     }
 
@@ -935,7 +937,7 @@ namespace RALRAREX.DeDuplicator
 
     private void SaveScanStatistics()
     {
-      RemoveState("Statistic/");
+      RemoveState("Statistic/%");
 
       SaveState("RecentProcessStage", _stage.ToString());
       SaveState("RecentScanTimestamp", _scanTimestamp.ToString("o"));

@@ -141,6 +141,7 @@ namespace RALRAREX.DeDuplicator.Tests
             Assert.Equal(0, PathUtil.DirectoryLevel("/f.bin"));
             Assert.Equal(2, PathUtil.DirectoryLevel("/a/b/f.bin"));
             Assert.Equal(-1, PathUtil.DirectoryLevel("f.bin"));
+            Assert.Equal(-1, PathUtil.DirectoryLevel("c" + Path.VolumeSeparatorChar));     // a drive alone
         }
 
         public void Dispose() => _folder.Dispose();

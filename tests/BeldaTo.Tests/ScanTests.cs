@@ -104,7 +104,28 @@ namespace RALRAREX.DeDuplicator.Tests
                 Assert.True(driver.Get<Button>("_buttonScan").Enabled);
                 Assert.Equal(ScanStorage.ProcessStage.ScanCompleted, storage.Stage);
                 Assert.Equal(before, storage.ListAllFileRecords().Count());
+            }
+            Assert.Equal(0L, Query("select count(*) from bdd_state where property = 'Statistic/QuantityProcessable'"));
 
+            // a catalog left while its scan had started opens as scanned
+            Query("update bdd_state set pvalue = 'ScanStartetd' where property = 'RecentProcessStage'");
+            using (var reopened = new ScanStorage(_database))
+                Assert.Equal(ScanStorage.ProcessStage.ScanCompleted, reopened.Stage);
+
+            // a step that fails aborts the job too
+            Query("create trigger refused before insert on bdd_grouplead begin select raise(abort, 'refused'); end");
+            using (var driver = ScanWithForm())
+                Assert.Equal("Operation aborted!", driver.Get<ListBox>("_lbMessages").Items[0]);
+        }
+
+        object Query(string sql)
+        {
+            using (var connection = new System.Data.SQLite.SQLiteConnection($"DataSource=\"{_database}\""))
+            using (var cmd = connection.CreateCommand())
+            {
+                connection.Open();
+                cmd.CommandText = sql;
+                return cmd.ExecuteScalar();
             }
         }
 

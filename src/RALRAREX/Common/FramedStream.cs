@@ -19,7 +19,7 @@ namespace RALRAREX.Common
             _maxLength          = maxLength;
 
             _currentPos         = 0;
-            if (startOffset > 0)
+            if (startOffset >= 0)
             {
                 if (baseStream.CanSeek)
                 {

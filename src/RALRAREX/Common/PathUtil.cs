@@ -132,7 +132,7 @@ namespace RALRAREX.Common
         public static int DirectoryLevel(string path)
         {
             // at least "C:\" starts must [\\...UNC...\ starts also 3, "/" root of Unix]
-            if (path.Length < 2 || (path[1] != Path.VolumeSeparatorChar || path[2] != Path.DirectorySeparatorChar) &&
+            if (path.Length < 2 || (path.Length < 3 || path[1] != Path.VolumeSeparatorChar || path[2] != Path.DirectorySeparatorChar) &&
                 (path[0] != Path.DirectorySeparatorChar || path[1] != Path.DirectorySeparatorChar) && path[0] != '/') return -1;
 
             // -1 when path has no directory separator

@@ -99,6 +99,7 @@ namespace RALRAREX.WinForms {
 				} else {
 					_state |= STATE_DEFERRED;
 					USER32.SetTimer(Handle, (IntPtr)TIMER_ID, delay, IntPtr.Zero);
+					if (_defaultImage == null && (_followDropDownItem == null || _followDropDownItem.Image == null)) _defaultImage = Image;
 					_followDropDownItem = item;
 				}
 				if ((_state & (STATE_FOLLOW_CLICKED | STATE_FOLLOW_CHECKED)) == (STATE_FOLLOW_CLICKED | STATE_FOLLOW_CHECKED) && !DesignMode) _state &= ~(STATE_FOLLOW_CHECKED);
